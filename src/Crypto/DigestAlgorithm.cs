@@ -3,6 +3,7 @@ using System.Runtime.InteropServices;
 
 using pdftron.Common;
 using pdftronprivate.nortezo;
+using pdftronprivate.trn;
 
 namespace pdftron.Crypto
 {

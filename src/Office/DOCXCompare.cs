@@ -4,6 +4,7 @@ using pdftron.SDF;
 using pdftron.Filters;
 using pdftron.Common;
 using pdftronprivate.nortezo;
+using pdftronprivate.trn;
 
 namespace pdftron.Office
 {
