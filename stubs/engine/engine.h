@@ -53,3 +53,21 @@ void write_file(const std::string& path, const std::string& data);
 
 // Pages: a set of 1-based page numbers from text like "1-3, 5"; empty text means all pages.
 bool in_pages(const std::string& pages, int page);
+
+// Documents (qpdf) and their page text: the string operands of Tj, TJ, ' and ", in content
+// order, each at the position that Tm, Td, TD and T* give it.
+#include <qpdf/QPDF.hh>
+#include <qpdf/QPDFPageDocumentHelper.hh>
+struct Doc { QPDF q; std::vector<std::shared_ptr<void>> owned; };
+struct Op { mutable std::vector<QPDFObjectHandle> args; std::string op; };
+struct TextItem { size_t op; std::string text; double x, y, size; bool invisible; };
+std::vector<Op> page_ops(QPDFPageObjectHelper& page);
+std::string ops_content(const std::vector<Op>& ops);
+void set_page_ops(QPDF& q, QPDFPageObjectHelper& page, const std::vector<Op>& ops);
+std::vector<TextItem> text_items(const std::vector<Op>& ops);
+void set_text(std::vector<Op>& ops, const TextItem& item, const std::string& utf8_text);
+QPDFObjectHandle pdf_string(const std::string& utf8_text);
+QPDFPageObjectHelper add_text_page(QPDF& q, const std::string& content);
+void save_doc(QPDF& q, const std::string& path);
+std::string doc_bytes(QPDF& q);
+std::string xml_escape(const std::string& s);
