@@ -50,7 +50,7 @@ namespace Wrapper.Tests
         /// The strings shown in a saved file, in order.
         public static string[] Text(string path)
         {
-            return Regex.Matches(File.ReadAllText(path, Encoding.Latin1), @"\(((?:\\.|[^\\)])*)\)\s*(?:Tj|')").Select(m => m.Groups[1].Value).ToArray();
+            return Regex.Matches(File.ReadAllText(path, Encoding.Latin1), @"\(((?:\\.|[^\\)])*)\)\s*(?:Tj|')").Select(m => Regex.Replace(m.Groups[1].Value, @"\\(.)", "$1")).ToArray();
         }
     }
 }
