@@ -16,7 +16,7 @@ struct Node {
     std::vector<std::unique_ptr<Node>> children;
     std::string text;
     double space_before = NAN, space_after = NAN, start_indent = 0, end_indent = 0, text_indent = 0, border = 0,
-           default_tab = 36, row_height = 14, column_width = 72, height = 0, width = 1;
+           default_tab = 36, row_height = 14, column_width = 72, width = 1;
     int justification = 1, halign = 1, valign = 1, rowspan = 1, format = 1, start = 1, id = -1, index = -1;
     unsigned spaces_per_tab = 4;
     bool rtl = false, cascade = false, continued = false;
@@ -33,7 +33,7 @@ static Node* node(void* n, Kind kind) {
 static Node* add(Node* parent, Kind kind) {
     parent->children.push_back(std::make_unique<Node>());
     Node* n = parent->children.back().get();
-    n->kind = kind, n->parent = parent, n->style = parent->style, n->row_height = kind == ROW ? 0 : n->row_height;
+    n->kind = kind, n->parent = parent, n->style = parent->style, n->row_height = kind == ROW ? NAN : n->row_height;
     if (kind == LIST && parent->kind == ITEM && parent->parent->cascade) {
         Node* list = parent->parent;
         n->format = list->format, n->suffix = list->suffix, n->cascade = true;
@@ -125,10 +125,12 @@ API TRN_TableGetNumColumns(void* n, intptr_t* r) {
     TRY(*r = 0; for (auto& row : node(n, TABLE)->children) *r = std::max<intptr_t>(*r, row->children.size()));
 }
 API TRN_TableRowAddTableCell(void* n, void** r) { TRY(*r = add(node(n, ROW), CELL)); }
-API TRN_TableRowSetRowHeight(void* n, double v) {
-    TRY(Node* row = node(n, ROW); double min = row->parent->row_height;
-        row->row_height = v != 0 && v < min ? min : v);
+// A row's height: one below the table's default is raised to it; 0 hides the row's cells.
+static void set_row_height(Node* row, double v) {
+    double min = row->parent->row_height;
+    row->row_height = v != 0 && v < min ? min : v;
 }
+API TRN_TableRowSetRowHeight(void* n, double v) { TRY(set_row_height(node(n, ROW), v)); }
 API TRN_TableRowGetNumColumns(void* n, intptr_t* r) { TRY(*r = node(n, ROW)->children.size()); }
 
 API TRN_TableCellAddParagraph(void* n, void** r) { TRY(*r = add_para(node(n, CELL), nullptr)); }
@@ -156,11 +158,9 @@ API TRN_TableCellSetBorder(void* n, double thickness, uint8_t, uint8_t, uint8_t)
 GET(TableCellGetBorderThickness, CELL, double, border)
 SET(TableCellSetVerticalAlignment, CELL, int, valign) GET(TableCellGetVerticalAlignment, CELL, int, valign)
 SET(TableCellSetHorizontalAlignment, CELL, int, halign) GET(TableCellGetHorizontalAlignment, CELL, int, halign)
-API TRN_TableCellSetHeight(void* n, double v) {
-    TRY(Node* c = node(n, CELL); double min = table_of(c)->row_height; c->height = v != 0 && v < min ? min : v);
-}
+API TRN_TableCellSetHeight(void* n, double v) { TRY(set_row_height(node(n, CELL)->parent, v)); }
 API TRN_TableCellGetHeight(void* n, double* r) {
-    TRY(Node* c = node(n, CELL); *r = c->height ? c->height : c->parent->row_height ? c->parent->row_height : table_of(c)->row_height);
+    TRY(Node* c = node(n, CELL); *r = std::isnan(c->parent->row_height) ? table_of(c)->row_height : c->parent->row_height);
 }
 SET(TableCellSetWidth, CELL, double, width) GET(TableCellGetWidth, CELL, double, width)
 
@@ -182,7 +182,15 @@ API TRN_ListSetNumberFormat(void* n, int format, void* suffix, bool casc) {
 }
 SET(ListSetStartIndex, LIST, int, start) GET(ListGetListIdentifier, LIST, int, id)
 API TRN_ListAddItem(void* n, void** r) { TRY(*r = add(node(n, LIST), ITEM)); }
-API TRN_ListContinueList(void* n) { TRY(node(n, LIST)->continued = true); }
+// If the last item ends with a sub-list, adds a list after it there that continues its numbering.
+API TRN_ListContinueList(void* n) {
+    TRY(Node* l = node(n, LIST); Node* item = l->children.empty() ? nullptr : l->children.back().get();
+        if (item && !item->children.empty() && item->children.back()->kind == LIST) {
+            Node* sub = item->children.back().get();
+            Node* next = add(item, LIST);
+            next->format = sub->format, next->suffix = sub->suffix, next->continued = true;
+        });
+}
 API TRN_ListGetIndentationLevel(void* n, int* r) { TRY(*r = level(node(n, LIST))); }
 API TRN_ListItemAsContentElement(void* n, void** r) { TRY(*r = node(n, ITEM)); }
 API TRN_ListItemAddParagraph(void* n, void** r) { TRY(*r = add_para(node(n, ITEM), nullptr)); }
@@ -261,7 +269,9 @@ struct Pager {
             case TABLE:
                 for (auto& row : n->children) {
                     std::string s;
-                    for (auto& cell : row->children) s += (s.empty() ? "" : "  ") + flat(cell.get());
+                    if (row->row_height == 0) continue;
+                    for (auto& cell : row->children)
+                        if (cell->width != 0) s += (s.empty() ? "" : "  ") + flat(cell.get());
                     lines.push_back({indent, n->style.size, prefix + s});
                     prefix.clear();
                 }

@@ -96,8 +96,8 @@ namespace Wrapper.Tests
             Assert.Equal(20, cell.GetHeight());
             cell.SetHeight(5);
             Assert.Equal(20, cell.GetHeight());
-            cell.SetHeight(30);
-            Assert.Equal(30, cell.GetHeight());
+            first.SetRowHeight(30);
+            Assert.Equal(30, table.GetTableCell(2, 0).GetHeight());
             cell.SetVerticalAlignment(TableCell.CellAlignmentVertical.e_bottom);
             cell.SetHorizontalAlignment(TableCell.CellAlignmentHorizontal.e_right);
             Assert.Equal(TableCell.CellAlignmentVertical.e_bottom, cell.GetVerticalAlignment());
@@ -125,12 +125,18 @@ namespace Wrapper.Tests
             List sub = first.AddList();
             ListItem nested = sub.AddItem();
             nested.AddParagraph("nested");
+            list.ContinueList();
+            ContentNodeIterator it = first.GetContentNodeIterator();
+            it.Next();
+            it.Next();
+            ListItem more = it.Current().AsList().AddItem();
+            more.AddParagraph("more");
             ListItem second = list.AddItem();
             second.AddParagraph().AddText("second");
+            list.ContinueList();
             List next = flow.AddList();
             next.ContinueList();
-            ListItem third = next.AddItem();
-            third.AddParagraph("third");
+            next.AddItem().AddParagraph("third");
 
             Assert.Equal(0, list.GetIndentationLevel());
             Assert.Equal(1, sub.GetIndentationLevel());
@@ -139,13 +145,14 @@ namespace Wrapper.Tests
             Assert.Equal(-1, first.GetItemIndex());
             Assert.Equal(-1, nested.GetListIdentifier());
 
-            Assert.Equal(new[] { "c) first", "a) nested", "d) second", "5. third" }, Paginate(flow));
+            Assert.Equal(new[] { "c) first", "a) nested", "b) more", "d) second", "1. third" }, Paginate(flow));
             Assert.Equal(3, first.GetItemIndex());
             Assert.Equal(4, second.GetItemIndex());
+            Assert.Equal(2, more.GetItemIndex());
             Assert.Equal(list.GetListIdentifier(), first.GetListIdentifier());
             Assert.NotEqual(list.GetListIdentifier(), sub.GetListIdentifier());
-            Assert.Equal(list.GetListIdentifier(), next.GetListIdentifier());
-            Assert.Equal(5, third.GetItemIndex());
+            Assert.Equal(sub.GetListIdentifier(), more.GetListIdentifier());
+            Assert.NotEqual(list.GetListIdentifier(), next.GetListIdentifier());
         }
 
         [Theory]
