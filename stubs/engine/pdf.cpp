@@ -1,8 +1,8 @@
 // Stands in for the engine's PDF document area on qpdf: opening and saving documents, page text,
 // find and replace, sanitizing, XLIFF extraction and application, and PDF/UA conversion.
-// Leaves out: reflow, alignment and batch size of find and replace (layout work); fonts'
-// own encodings (strings are read as PDFDocEncoding); occluded text, which needs a renderer and
-// is reported false.
+// Leaves out: reflow, alignment and batch size of find and replace (layout work); the structure
+// tags and package ids that extraction adds to the document; fonts' own encodings (strings are
+// read as PDFDocEncoding); occluded text, which needs a renderer and is reported false.
 #include "engine.h"
 #include <qpdf/QPDFWriter.hh>
 #include <qpdf/QUtil.hh>
