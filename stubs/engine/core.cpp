@@ -5,6 +5,7 @@
 #include <codecvt>
 #include <cstring>
 #include <locale>
+#include <unistd.h>
 
 const char* fail(const std::string& message) {
     static thread_local std::string last;
@@ -178,6 +179,23 @@ void write_file(const std::string& path, const std::string& data) {
     Filter filter{f, true};
     try { write_filter(&filter, data); } catch (...) { fclose(f); throw; }
     fclose(f);
+}
+
+std::string through_temp_file(const std::function<void(const char* path)>& fill) {
+    char tmp[] = "/tmp/trn-XXXXXX";
+    int fd = mkstemp(tmp);
+    if (fd < 0) error("No temporary file");
+    close(fd);
+    std::string data;
+    try {
+        fill(tmp);
+        data = read_file(tmp);
+    } catch (...) {
+        unlink(tmp);
+        throw;
+    }
+    unlink(tmp);
+    return data;
 }
 
 bool in_pages(const std::string& pages, int page) {

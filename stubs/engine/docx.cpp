@@ -6,7 +6,6 @@
 #include "engine.h"
 #include <zip.h>
 #include <ctime>
-#include <unistd.h>
 
 struct Compared { bool differences = false, original_tracked = false, revised_tracked = false; };
 
@@ -45,12 +44,6 @@ static std::vector<std::pair<size_t, size_t>> elements(const std::string& xml, c
     }
     return found;
 }
-static std::string unescape(std::string s) {
-    static const std::pair<std::string, std::string> ents[] = {{"&lt;", "<"}, {"&gt;", ">"}, {"&quot;", "\""}, {"&apos;", "'"}, {"&amp;", "&"}};
-    for (auto& e : ents)
-        for (size_t p; (p = s.find(e.first)) != std::string::npos;) s.replace(p, e.first.size(), e.second);
-    return s;
-}
 static bool struck(const std::string& run) {
     size_t p = run.find("<w:strike");
     return p != std::string::npos && run.compare(p, 9 + 15, "<w:strike w:val=\"false\"") && run.compare(p, 9 + 11, "<w:strike w:val=\"0\"");
@@ -59,7 +52,7 @@ static std::string run_text(const std::string& run) {
     std::string text;
     for (auto& t : elements(run, "w:t")) {
         size_t open_end = run.find('>', t.first);
-        if (run[open_end - 1] != '/') text += unescape(run.substr(open_end + 1, t.second - open_end - 7));
+        if (run[open_end - 1] != '/') text += xml_unescape(run.substr(open_end + 1, t.second - open_end - 7));
     }
     return text;
 }
@@ -149,24 +142,13 @@ static std::string compare(const std::string& original, const std::string& revis
 
 // The revised package with its document.xml replaced.
 static std::string package(const std::string& revised, const std::string& document) {
-    char tmp[] = "/tmp/trn-docx-XXXXXX";
-    int fd = mkstemp(tmp);
-    if (fd < 0) error("No temporary file");
-    close(fd);
-    std::string out;
-    try {
+    return through_temp_file([&](const char* tmp) {
         write_file(tmp, revised);
         int err = 0;
         zip_t* z = zip_open(tmp, 0, &err);
         zip_source_t* src = z ? zip_source_buffer(z, document.data(), document.size(), 0) : nullptr;
         if (!src || zip_file_add(z, "word/document.xml", src, ZIP_FL_OVERWRITE) < 0 || zip_close(z) < 0) error("Cannot write the output document");
-        out = read_file(tmp);
-    } catch (...) {
-        unlink(tmp);
-        throw;
-    }
-    unlink(tmp);
-    return out;
+    });
 }
 
 API NORTEZO_DOCXCompareCompare(void* original, void* revised, void* output, void* options, void** result) {

@@ -50,6 +50,9 @@ std::string read_filter(void* filter);
 void write_filter(void* filter, const std::string& data);
 std::string read_file(const std::string& path);
 void write_file(const std::string& path, const std::string& data);
+#include <functional>
+// The bytes that fill writes to a temporary file's path (the file is removed afterwards).
+std::string through_temp_file(const std::function<void(const char* path)>& fill);
 
 // Pages: a set of 1-based page numbers from text like "1-3, 5"; empty text means all pages.
 bool in_pages(const std::string& pages, int page);
@@ -71,3 +74,4 @@ QPDFPageObjectHelper add_text_page(QPDF& q, const std::string& content);
 void save_doc(QPDF& q, const std::string& path);
 std::string doc_bytes(QPDF& q);
 std::string xml_escape(const std::string& s);
+std::string xml_unescape(std::string s);

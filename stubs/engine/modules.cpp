@@ -14,7 +14,6 @@
 #include <xlsxwriter.h>
 #include <algorithm>
 #include <cmath>
-#include <unistd.h>
 
 struct Word { std::string text; double x1, y1, x2, y2; };
 static double char_width(const TextItem& t) { return t.size * 0.5; }
@@ -113,9 +112,7 @@ API TRN_DataExtractionModuleExtractToXLSXWithOptsObj(void* path, void* xlsx_path
     TRY(write_xlsx(str(path), str(xlsx_path)));
 }
 API TRN_DataExtractionModuleExtractToXLSXWithFilterAndOptsObj(void* path, void* filter, void*) {
-    TRY(char tmp[] = "/tmp/trn-xlsx-XXXXXX"; int fd = mkstemp(tmp); if (fd < 0) error("No temporary file"); close(fd);
-        try { write_xlsx(str(path), tmp); write_filter(filter, read_file(tmp)); } catch (...) { unlink(tmp); throw; }
-        unlink(tmp));
+    TRY(write_filter(filter, through_temp_file([&](const char* tmp) { write_xlsx(str(path), tmp); })));
 }
 
 API TRN_DataExtractionModuleDetectAndAddFormFieldsToPDFWithOptsObj(void* d, void*) {

@@ -131,7 +131,7 @@ std::string xml_escape(const std::string& s) {
     }
     return out;
 }
-static std::string xml_unescape(std::string s) {
+std::string xml_unescape(std::string s) {
     static const std::pair<const char*, const char*> ents[] = {{"&lt;", "<"}, {"&gt;", ">"}, {"&quot;", "\""}, {"&apos;", "'"}, {"&amp;", "&"}};
     for (auto& e : ents)
         for (size_t p; (p = s.find(e.first)) != std::string::npos;) s.replace(p, strlen(e.first), e.second);
