@@ -132,10 +132,20 @@ std::string xml_escape(const std::string& s) {
     return out;
 }
 std::string xml_unescape(std::string s) {
-    static const std::pair<const char*, const char*> ents[] = {{"&lt;", "<"}, {"&gt;", ">"}, {"&quot;", "\""}, {"&apos;", "'"}, {"&amp;", "&"}};
-    for (auto& e : ents)
-        for (size_t p; (p = s.find(e.first)) != std::string::npos;) s.replace(p, strlen(e.first), e.second);
-    return s;
+    static const std::map<std::string, std::string> ents = {{"lt", "<"}, {"gt", ">"}, {"quot", "\""}, {"apos", "'"}, {"amp", "&"}};
+    std::string out;
+    for (size_t p = 0, amp, semi; p < s.size(); p = semi + 1) {
+        if ((amp = s.find('&', p)) == std::string::npos || (semi = s.find(';', amp)) == std::string::npos)
+            return out + s.substr(p);
+        std::string name = s.substr(amp + 1, semi - amp - 1);
+        auto e = ents.find(name);
+        out += s.substr(p, amp - p);
+        if (e != ents.end()) out += e->second;
+        else if (name.size() > 1 && name[0] == '#')
+            out += QUtil::toUTF8(name[1] == 'x' ? std::stoul(name.substr(2), nullptr, 16) : std::stoul(name.substr(1)));
+        else out += s.substr(amp, semi - amp + 1);
+    }
+    return out;
 }
 
 // Runs fn over each selected page's text, then writes back the pages whose text it changed.

@@ -120,12 +120,12 @@ namespace Wrapper.Tests
 
             File.WriteAllText(xliff, v1.Replace("<source>Hello</source>", "<source>Hello</source><target>Bonjour</target>"));
             TransPDF.ApplyXLIFF(doc, xliff);
-            File.WriteAllText(xliff2, v2.Replace("</source>", "</source><target>Au revoir &amp; adieu</target>"));
+            File.WriteAllText(xliff2, v2.Replace("</source>", "</source><target>Au revoir &amp;amp; &#233;t&#xE9;</target>"));
             using (var filter = new StdFile(xliff2, StdFile.OpenMode.e_read_mode))
                 TransPDF.ApplyXLIFFWithFilter(doc, filter);
             string output = Path.GetTempFileName();
             doc.Save(output);
-            Assert.Equal(new[] { "Bonjour", "Fish & chips", "Au revoir & adieu" }, TestPdf.Text(output));
+            Assert.Equal(new[] { "Bonjour", "Fish & chips", "Au revoir &amp; été" }, TestPdf.Text(output));
         }
 
         [Fact]
