@@ -1,7 +1,7 @@
 // Stands in for the engine's Office comparison on libzip and plain XML text work: the two
 // documents' paragraphs (the text of their w:t runs) are diffed, and the output is the revised
 // package whose body marks deleted paragraphs as w:del (with w:delText) and inserted ones as
-// w:ins. Leaves out run-level (word) differences, formatting changes, and the content between
+// w:ins, their paragraph marks too. Leaves out run-level (word) differences, formatting changes, and the content between
 // paragraphs such as table structure: the body is rebuilt as its paragraphs in order.
 #include "engine.h"
 #include <zip.h>
@@ -46,7 +46,7 @@ static std::vector<std::pair<size_t, size_t>> elements(const std::string& xml, c
 }
 static bool struck(const std::string& run) {
     size_t p = run.find("<w:strike");
-    return p != std::string::npos && run.compare(p, 9 + 15, "<w:strike w:val=\"false\"") && run.compare(p, 9 + 11, "<w:strike w:val=\"0\"");
+    return p != std::string::npos && run.compare(p, 9 + 14, "<w:strike w:val=\"false\"") && run.compare(p, 9 + 10, "<w:strike w:val=\"0\"");
 }
 static std::string run_text(const std::string& run) {
     std::string text;
@@ -86,6 +86,26 @@ static std::string revised_para(Marks& m, const std::string& p, bool inserted, b
     }
     return out + p.substr(last);
 }
+// The paragraph's w:pPr (its first child), or "".
+static std::string ppr(const std::string& p) {
+    size_t at = p.find('>') + 1;
+    auto e = elements(p, "w:pPr", at, at + 1);
+    return e.empty() ? "" : p.substr(at, e[0].second - at);
+}
+// The paragraph with its paragraph mark marked as tag (w:del or w:ins), first in its w:pPr's w:rPr.
+static std::string mark_para(Marks& m, const char* tag, std::string p) {
+    std::string mk = "<" + std::string(tag) + " w:id=\"" + std::to_string(m.id++) + "\"" + m.attrs + "/>", props = ppr(p);
+    size_t at = p.find('>') + 1;
+    p.erase(at, props.size());
+    if (props.size() <= 8) props = "<w:pPr></w:pPr>";
+    size_t end = std::min({props.find("<w:sectPr"), props.find("<w:pPrChange"), props.size() - 8});
+    auto rpr = elements(props, "w:rPr", 0, end);
+    size_t open_end = rpr.empty() ? 0 : props.find('>', rpr[0].first);
+    if (rpr.empty()) props.insert(end, "<w:rPr>" + mk + "</w:rPr>");
+    else if (props[open_end - 1] == '/') props.replace(open_end - 1, 2, ">" + mk + "</w:rPr>");
+    else props.insert(open_end + 1, mk);
+    return p.insert(at, props);
+}
 
 static std::string compare(const std::string& original, const std::string& revised, void* options, Compared& result) {
     auto orig = read_docx(original, "The original document");
@@ -94,8 +114,8 @@ static std::string compare(const std::string& original, const std::string& revis
     auto tracked = [](const std::string& xml) { return xml.find("<w:ins ") != std::string::npos || xml.find("<w:del ") != std::string::npos; };
     result.original_tracked = tracked(orig.first), result.revised_tracked = tracked(rev.first);
 
-    std::vector<std::string> a, b, b_xml;
-    for (auto& e : elements(orig.first, "w:p")) a.push_back(para_text(orig.first.substr(e.first, e.second - e.first), false));
+    std::vector<std::string> a, a_xml, b, b_xml;
+    for (auto& e : elements(orig.first, "w:p")) a_xml.push_back(orig.first.substr(e.first, e.second - e.first)), a.push_back(para_text(a_xml.back(), struck_deleted));
     auto b_pos = elements(rev.first, "w:p");
     for (auto& e : b_pos) b_xml.push_back(rev.first.substr(e.first, e.second - e.first)), b.push_back(para_text(b_xml.back(), struck_deleted));
 
@@ -128,9 +148,10 @@ static std::string compare(const std::string& original, const std::string& revis
         if (i < a.size() && j < b.size() && a[i] == b[j]) {
             body += revised_para(m, b_xml[j++], false, struck_deleted), i++;
         } else if (i < a.size() && (j == b.size() || lcs[i + 1][j] >= lcs[i][j + 1])) {
-            body += "<w:p>" + deleted_run(m, "<w:r><w:t xml:space=\"preserve\">" + xml_escape(a[i++]) + "</w:t></w:r>") + "</w:p>";
+            std::string run = deleted_run(m, "<w:r><w:t xml:space=\"preserve\">" + xml_escape(a[i]) + "</w:t></w:r>");
+            body += mark_para(m, "w:del", "<w:p>" + ppr(a_xml[i++]) + run + "</w:p>");
         } else {
-            body += revised_para(m, b_xml[j++], true, struck_deleted);
+            body += mark_para(m, "w:ins", revised_para(m, b_xml[j++], true, struck_deleted));
         }
     }
     result.differences = m.id > 1;

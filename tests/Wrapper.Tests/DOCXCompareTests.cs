@@ -52,7 +52,8 @@ namespace Wrapper.Tests
         public void CompareMarksChangedAndAddedParagraphs()
         {
             string original = Docx("2026-01-01T00:00:00Z", P("Intro"), P("Old middle"), P("End"));
-            string revised = Docx("2026-03-04T05:06:07Z", P("Intro"), P("New middle"), P("End"), P("Appendix &amp; notes"));
+            string revised = Docx("2026-03-04T05:06:07Z", P("Intro"), "<w:p><w:pPr><w:jc w:val=\"center\"/></w:pPr><w:r><w:t>New middle</w:t></w:r></w:p>",
+                P("End"), P("Appendix &amp; notes"));
             string output = Path.GetTempFileName();
             using DOCXCompareResult result = DOCXCompare.Compare(original, revised, output, new DOCXCompareOptions().SetRevisedAuthor("Ann"));
             Assert.True(result.DifferencesDetected());
@@ -60,10 +61,12 @@ namespace Wrapper.Tests
             Assert.False(result.RevisedContainsTrackedChanges());
 
             string attrs = "w:author=\"Ann\" w:date=\"2026-03-04T05:06:07Z\"";
-            Assert.Equal(P("Intro") +
-                "<w:p><w:del w:id=\"1\" " + attrs + "><w:r><w:delText xml:space=\"preserve\">Old middle</w:delText></w:r></w:del></w:p>" +
-                "<w:p><w:ins w:id=\"2\" " + attrs + "><w:r><w:t>New middle</w:t></w:r></w:ins></w:p>" + P("End") +
-                "<w:p><w:ins w:id=\"3\" " + attrs + "><w:r><w:t>Appendix &amp; notes</w:t></w:r></w:ins></w:p><w:sectPr/>", Body(output));
+            string Mark(string tag, int id) => "<w:rPr><w:" + tag + " w:id=\"" + id + "\" " + attrs + "/></w:rPr>";
+            Assert.Equal(P("Intro") + "<w:p><w:pPr>" + Mark("del", 2) + "</w:pPr>" +
+                "<w:del w:id=\"1\" " + attrs + "><w:r><w:delText xml:space=\"preserve\">Old middle</w:delText></w:r></w:del></w:p>" +
+                "<w:p><w:pPr><w:jc w:val=\"center\"/>" + Mark("ins", 4) + "</w:pPr>" +
+                "<w:ins w:id=\"3\" " + attrs + "><w:r><w:t>New middle</w:t></w:r></w:ins></w:p>" + P("End") + "<w:p><w:pPr>" + Mark("ins", 6) + "</w:pPr>" +
+                "<w:ins w:id=\"5\" " + attrs + "><w:r><w:t>Appendix &amp; notes</w:t></w:r></w:ins></w:p><w:sectPr/>", Body(output));
         }
 
         [Fact]
@@ -79,8 +82,9 @@ namespace Wrapper.Tests
         [Fact]
         public void DateModesAndStruckOutText()
         {
-            string original = Docx("2026-01-01T00:00:00Z", P("Keep"));
-            string revised = Docx("2026-02-02T00:00:00Z", "<w:p><w:r><w:t>Keep</w:t></w:r><w:r><w:rPr><w:strike/></w:rPr><w:t> gone</w:t></w:r></w:p>");
+            string Struck(string text, string val = "") => "<w:r><w:rPr><w:strike" + val + "/></w:rPr><w:t>" + text + "</w:t></w:r>";
+            string original = Docx("2026-01-01T00:00:00Z", "<w:p><w:r><w:t>Keep</w:t></w:r>" + Struck(" old") + Struck("!", " w:val=\"0\"") + "</w:p>");
+            string revised = Docx("2026-02-02T00:00:00Z", "<w:p><w:r><w:t>Keep</w:t></w:r>" + Struck(" gone") + Struck("!", " w:val=\"false\"") + "</w:p>");
             string output = Path.GetTempFileName();
             DOCXCompare.Compare(original, revised, output, new DOCXCompareOptions().SetDateMode(DOCXCompareOptions.DateMode.e_empty_date)).Dispose();
             Assert.Contains("w:date=\"\"", Body(output));
@@ -91,6 +95,7 @@ namespace Wrapper.Tests
             Assert.True(result.DifferencesDetected());
             Assert.Contains("<w:del w:id=\"1\" w:author=\"Unknown\" w:date=\"2030-01-01T00:00:00Z\"><w:r><w:rPr><w:strike/></w:rPr><w:delText> gone</w:delText></w:r></w:del>", Body(output));
             Assert.DoesNotContain("<w:ins", Body(output));
+            Assert.DoesNotContain("<w:delText>!", Body(output));
 
             DOCXCompare.Compare(original, revised, output, new DOCXCompareOptions().SetDateMode(DOCXCompareOptions.DateMode.e_current_date)).Dispose();
             Assert.Matches("w:date=\"20\\d\\d-\\d\\d-\\d\\dT\\d\\d:\\d\\d:\\d\\dZ\"", Body(output));
