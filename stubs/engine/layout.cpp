@@ -8,6 +8,8 @@
 #include "engine.h"
 #include <cmath>
 #include <cstring>
+#include <set>
+#include <qpdf/QUtil.hh>
 
 enum Kind { FLOW, PARA, RUN, TABLE, ROW, CELL, LIST, ITEM };
 struct Style { std::string face = "Helvetica"; double size = 12; bool bold = false, italic = false; uint8_t color[3] = {0, 0, 0}, bg[3] = {255, 255, 255}; };
@@ -266,16 +268,24 @@ struct Pager {
     void walk(Node* n, double indent, std::string prefix = "") {
         switch (n->kind) {
             case PARA: lines.push_back({indent + n->start_indent + n->text_indent, n->style.size, prefix + flat(n)}); break;
-            case TABLE:
-                for (auto& row : n->children) {
+            case TABLE: {
+                std::set<std::pair<size_t, size_t>> covered;  // the (row, column) places that merged cells cover
+                for (size_t r = 0; r < n->children.size(); r++) {
+                    Node* row = n->children[r].get();
                     std::string s;
+                    for (size_t c = 0; c < row->children.size(); c++) {
+                        Node* cell = row->children[c].get();
+                        if (covered.count({r, c})) continue;
+                        for (size_t i = r; i < r + cell->rowspan; i++)
+                            for (size_t j = c; j < c + (size_t)cell->width; j++) covered.insert({i, j});
+                        if (cell->width != 0) s += (s.empty() ? "" : "  ") + flat(cell);
+                    }
                     if (row->row_height == 0) continue;
-                    for (auto& cell : row->children)
-                        if (cell->width != 0) s += (s.empty() ? "" : "  ") + flat(cell.get());
                     lines.push_back({indent, n->style.size, prefix + s});
                     prefix.clear();
                 }
                 break;
+            }
             case LIST: {
                 int lvl = level(n), i = n->start;
                 Node* prev = n->continued && last_list.count(lvl) ? last_list[lvl] : nullptr;
@@ -296,11 +306,16 @@ struct Pager {
         }
     }
 };
-static std::string pdf_literal(const std::string& utf8_text) { return pdf_string(utf8_text).unparse(); }
+// Text in the WinAnsiEncoding that add_text_page's font declares.
+static std::string pdf_literal(const std::string& utf8_text) {
+    std::string bytes;
+    QUtil::utf8_to_win_ansi(utf8_text, bytes, '?');
+    return QPDFObjectHandle::newString(bytes).unparse();
+}
 
 API TRN_FlowDocumentPaginateToPDF(void* n, void** r) {
     TRY(Pager pager; pager.walk(node(n, FLOW), 0);
-        auto d = std::make_unique<Doc>(); d->q.emptyPDF();
+        auto d = std::make_unique<Doc>(); d->q.emptyPDF(); d->q.setSuppressWarnings(true);
         std::string content;
         double y = 720;
         for (auto& line : pager.lines) {

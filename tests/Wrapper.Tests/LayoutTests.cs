@@ -106,11 +106,11 @@ namespace Wrapper.Tests
             Assert.Throws<PDFNetException>(() => table.GetTableCell(1, 0).MergeCellsRight(2));
             cell.MergeCellsDown(2);
             Assert.Throws<PDFNetException>(() => cell.MergeCellsDown(1));
-            TableCell nested = table.GetTableCell(0, 1);
+            TableCell nested = table.GetTableCell(0, 0);
             nested.AddTable().AddTableRow().AddTableCell().AddParagraph("inner");
             nested.SetBorder(1, 0, 0, 0);
             Assert.Equal(1, nested.GetBorderThickness());
-            Assert.Contains("inner", Paginate(flow));
+            Assert.Equal(new[] { "c0 inner", "", "" }, Paginate(flow));
         }
 
         [Fact]
@@ -200,7 +200,7 @@ namespace Wrapper.Tests
         public void PaginateShowsParagraphListAndTableAndBreaksPages()
         {
             using var flow = new FlowDocument();
-            flow.AddParagraph("Shopping");
+            flow.AddParagraph("Shopping – 5 €");
             List list = flow.AddList();
             list.SetNumberFormat(List.NumberFormat.e_upper_roman);
             foreach (string item in new[] { "Milk", "Eggs", "Bread" }) list.AddItem().AddParagraph(item);
@@ -210,12 +210,15 @@ namespace Wrapper.Tests
                 TableRow row = table.AddTableRow();
                 for (int c = 0; c < 2; c++) row.AddTableCell().AddParagraph("r" + r + "c" + c);
             }
-            Assert.Equal(new[] { "Shopping", "I. Milk", "II. Eggs", "III. Bread", "r0c0  r0c1", "r1c0  r1c1" }, Paginate(flow));
+            Assert.Equal(new[] { "I. Milk", "II. Eggs", "III. Bread", "r0c0  r0c1", "r1c0  r1c1" }, Paginate(flow)[1..]);
 
             for (int i = 0; i < 60; i++) flow.AddParagraph("line " + i);
             string output = Path.GetTempFileName();
             flow.PaginateToPDF().Save(output);
-            Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(File.ReadAllText(output), @"/Type /Page\b").Count);
+            string pdf = File.ReadAllText(output);
+            // The page font's WinAnsiEncoding has the en dash at octal 226 and the euro sign at 200.
+            Assert.Contains(@"(Shopping \226 5 \200) Tj", pdf);
+            Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(pdf, @"/Type /Page\b").Count);
         }
     }
 }
