@@ -138,6 +138,7 @@ API TRN_DataExtractionModuleDetectAndAddFormFieldsToPDFWithOptsObj(void* d, void
 static std::vector<Word> page_words(QPDFPageObjectHelper& page) {
     std::vector<Word> words;
     for (auto& item : text_items(page_ops(page))) {
+        if (item.invisible) continue;
         for (size_t p = item.text.find_first_not_of(' '); p != std::string::npos; p = item.text.find_first_not_of(' ', p)) {
             size_t end = std::min(item.text.find(' ', p), item.text.size());
             double x = item.x + p * char_width(item);

@@ -115,6 +115,7 @@ namespace Wrapper.Tests
         {
             using var doc = new PDFDoc(TestPdf.Make(new[] { "BT /F1 10 Tf 72 700 Td (hand written) Tj ET" }));
             HandwritingICRModule.ProcessPDF(doc);
+            HandwritingICRModule.ProcessPDF(doc);
             string output = Path.GetTempFileName();
             doc.Save(output);
             Assert.Equal(new[] { "hand written", "hand", "written" }, TestPdf.Text(output));
