@@ -166,6 +166,7 @@ template <class F> static void edit_text(QPDF& q, const std::string& pages, F fn
 
 API TRN_FindReplaceFindReplaceTextWithOptsObj(void* d, void* from, void* to, void* options) {
     TRY(std::string pattern = str(from), replacement = str(to);
+        if (pattern.empty()) return;
         int mode = (int)opt_num(options, "MatchMode", 1);
         if (mode != 3) {
             std::string escaped;

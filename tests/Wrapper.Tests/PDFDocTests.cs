@@ -38,6 +38,7 @@ namespace Wrapper.Tests
         public void FindReplaceMatchModes()
         {
             Assert.Equal(new[] { "A dog and a dog" }, FindReplaceInto(new[] { "A cat and a Cat" }, "CAT", "dog"));
+            Assert.Equal(new[] { "Hello" }, FindReplaceInto(new[] { "Hello" }, "", "X"));
             Assert.Equal(new[] { "A cat and a DOG" }, FindReplaceInto(new[] { "A cat and a Cat" }, "Cat", "DOG", new FindReplaceOptions().SetMatchCase(true)));
             Assert.Equal(new[] { "the dog in the catalog" }, FindReplaceInto(new[] { "the cat in the catalog" }, "cat", "dog", new FindReplaceOptions().SetWholeWords(true)));
             Assert.Equal(new[] { "Order X, price $5" }, FindReplaceInto(new[] { "Order 12-345, price $5" }, "1?-*5", "X",
