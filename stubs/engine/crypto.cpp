@@ -38,9 +38,11 @@ static const EVP_MD* digest_md(int type) {
 }
 static const Arcs& digest_oid(int type) { digest_md(type); return predefined_oid(8 + type); }
 
+// what, with the latest OpenSSL error; the queue is cleared so that no later error reads it.
 static std::string openssl_error(const std::string& what) {
     char buf[256] = "";
-    ERR_error_string_n(ERR_get_error(), buf, sizeof buf);
+    ERR_error_string_n(ERR_peek_last_error(), buf, sizeof buf);
+    ERR_clear_error();
     return what + (buf[0] ? std::string(": ") + buf : "");
 }
 static Arcs obj_arcs(const ASN1_OBJECT* obj) {
@@ -107,7 +109,7 @@ API NORTEZO_DigestAlgorithmSignDigestWithKeyfileBuffer(const void* dig, size_t d
 
 API TRN_ObjectIdentifierCreateFromPredefined(int oid, void** result) { TRY(*result = new Arcs(predefined_oid(oid))); }
 API TRN_ObjectIdentifierCreateFromIntArray(const int32_t* values, int count, void** result) {
-    TRY(*result = new Arcs(values, values + count));
+    TRY(auto arcs = new Arcs(values, values + count); for (auto& a : *arcs) a &= 0x7FFFFFFF; *result = arcs);
 }
 API TRN_ObjectIdentifierCreateFromDigestAlgorithm(int type, void** result) { TRY(*result = new Arcs(digest_oid(type))); }
 API TRN_ObjectIdentifierGetRawValue(Arcs* oid, void** result) {

@@ -63,6 +63,8 @@ namespace Wrapper.Tests
             Assert.True(pub.VerifyHash(digest, fromFile, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1));
             Assert.Equal(fromFile, fromBytes);
             Assert.Throws<PDFNetException>(() => DigestAlgorithm.SignDigest(digest, DigestAlgorithm.Type.e_sha256, p12, "wrong"));
+            Assert.Throws<PDFNetException>(() => DigestAlgorithm.SignDigest(new byte[5], DigestAlgorithm.Type.e_sha256, p12, "secret"));
+            Assert.EndsWith("no start line", Assert.Throws<PDFNetException>(() => new X509Certificate(new byte[] { 1, 2, 3 })).Message);
             File.Delete(path);
         }
 
@@ -123,7 +125,7 @@ namespace Wrapper.Tests
             Assert.Equal(new uint[] { 2, 5, 4, 3 }, new ObjectIdentifier(ObjectIdentifier.Predefined.e_common_name).GetRawValue());
             Assert.Equal(new uint[] { 2, 5, 4, 11 }, new ObjectIdentifier(ObjectIdentifier.Predefined.e_organizational_unit_name).GetRawValue());
             Assert.Equal(new uint[] { 1, 2, 840, 113549, 1, 1, 8 }, new ObjectIdentifier(ObjectIdentifier.Predefined.e_MGF1).GetRawValue());
-            Assert.Equal(new uint[] { 1, 2, 3, 4 }, new ObjectIdentifier(new[] { 1, 2, 3, 4 }).GetRawValue());
+            Assert.Equal(new uint[] { 1, 2147483643 }, new ObjectIdentifier(new[] { 1, -5 }).GetRawValue());
             Assert.Equal(new uint[] { 2, 16, 840, 1, 101, 3, 4, 2, 1 }, new ObjectIdentifier(DigestAlgorithm.Type.e_sha256).GetRawValue());
             Assert.Equal(new uint[] { 1, 3, 36, 3, 2, 1 }, new ObjectIdentifier(DigestAlgorithm.Type.e_ripemd160).GetRawValue());
         }
