@@ -13,7 +13,7 @@
 
 X509* parse_certificate(const std::string& bytes);
 
-struct Config { std::string url, user, password; bool nonce = true; };
+struct Config { std::string url, user, password; bool nonce = false; };
 struct Trust { std::vector<std::string> certs; };
 struct TrustResult { bool ok; std::string text; };
 enum { DIGEST_INVALID, DIGEST_VERIFIED, DIGEST_DISABLED, NO_DIGEST_STATUS };

@@ -68,8 +68,10 @@ namespace Wrapper.Tests
         {
             using var config = new TimestampingConfiguration("http://127.0.0.1:1/unused");
             config.SetTimestampAuthorityServerURL(tsa.Url);
+            config.SetUseNonce(true);
             using TimestampingResult result = config.TestConfiguration(Trusting(tsa.Certificate));
             Assert.True(result.GetStatus(), result.GetString());
+            Assert.Contains("with nonce", result.GetString());
             Assert.Contains("PKI status: granted", result.GetString());
             Assert.Equal(0x30, result.GetData()[0]);
             Assert.True(result.HasResponseVerificationResult());
@@ -93,7 +95,6 @@ namespace Wrapper.Tests
         public void UntrustedAuthorityStillVerifiesDigests()
         {
             using var config = new TimestampingConfiguration(tsa.Url);
-            config.SetUseNonce(false);
             using TimestampingResult result = config.TestConfiguration(Trusting(null));
             Assert.True(result.GetStatus());
             Assert.Contains("without nonce", result.GetString());
