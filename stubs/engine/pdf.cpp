@@ -2,7 +2,8 @@
 // find and replace, sanitizing, XLIFF extraction and application, and PDF/UA conversion.
 // Leaves out: reflow, alignment and batch size of find and replace (layout work); the structure
 // tags and package ids that extraction adds to the document; fonts' own encodings (strings are
-// read as PDFDocEncoding); occluded text, which needs a renderer and is reported false.
+// read as PDFDocEncoding); occluded text, which needs a renderer and is reported false; in PDF/UA
+// tagging, any structure beyond paragraphs (no headings, lists, tables or figures are recognised).
 #include "engine.h"
 #include <qpdf/QPDFWriter.hh>
 #include <qpdf/QUtil.hh>
@@ -328,7 +329,38 @@ API TRN_TransPDFApplyXLIFFWithFilterWithOptsObj(void* d, void* filter, void* opt
     TRY(apply_xliff(doc(d)->q, read_filter(filter), options));
 }
 
-// PDF/UA: the catalog entries and XMP that mark a document for PDF/UA part 1.
+// PDF/UA: the catalog entries and XMP that mark a document for PDF/UA part 1, and the tags.
+// Each text object (BT ... ET) becomes /P marked content and a /P element under one /Document
+// element, each page's elements reachable from its /StructParents through the /ParentTree.
+static void tag_text(QPDF& q) {
+    auto tree = q.makeIndirectObject(QPDFObjectHandle::parse("<< /Type /StructTreeRoot >>"));
+    auto document = q.makeIndirectObject(QPDFObjectHandle::parse("<< /Type /StructElem /S /Document /K [] >>"));
+    auto nums = QPDFObjectHandle::newArray();
+    document.replaceKey("/P", tree);
+    int n = 0;
+    for (auto& page : QPDFPageDocumentHelper(q).getAllPages()) {
+        std::vector<Op> ops;
+        auto elements = QPDFObjectHandle::newArray();
+        for (auto& o : page_ops(page)) {
+            if (o.op == "BT") {
+                auto mcid = QPDFObjectHandle::newInteger(elements.getArrayNItems());
+                auto e = q.makeIndirectObject(QPDFObjectHandle::parse("<< /Type /StructElem /S /P >>"));
+                e.replaceKey("/P", document), e.replaceKey("/Pg", page.getObjectHandle()), e.replaceKey("/K", mcid);
+                elements.appendItem(e), document.getKey("/K").appendItem(e);
+                ops.push_back({{QPDFObjectHandle::newName("/P"), QPDFObjectHandle::newDictionary({{"/MCID", mcid}})}, "BDC"});
+            }
+            ops.push_back(o);
+            if (o.op == "ET") ops.push_back({{}, "EMC"});
+        }
+        page.getObjectHandle().replaceKey("/StructParents", QPDFObjectHandle::newInteger(n));
+        nums.appendItem(QPDFObjectHandle::newInteger(n++)), nums.appendItem(elements);
+        set_page_ops(q, page, ops);
+    }
+    tree.replaceKey("/K", document);
+    tree.replaceKey("/ParentTree", q.makeIndirectObject(QPDFObjectHandle::newDictionary({{"/Nums", nums}})));
+    tree.replaceKey("/ParentTreeNextKey", QPDFObjectHandle::newInteger(n));
+    q.getRoot().replaceKey("/StructTreeRoot", tree);
+}
 struct Conformance {};
 API TRN_PDFUAConformanceCreate(void** result) { TRY(*result = new Conformance); }
 API TRN_PDFUAConformanceDestroy(Conformance* c) { TRY(delete c); }
@@ -339,8 +371,7 @@ API TRN_PDFUAConformanceAutoConvert(void*, void* src, void* dest, void*) {
         if (!root.getKey("/Lang").isString()) root.replaceKey("/Lang", QPDFObjectHandle::newString("en-US"));
         if (!root.getKey("/ViewerPreferences").isDictionary()) root.replaceKey("/ViewerPreferences", QPDFObjectHandle::newDictionary());
         root.getKey("/ViewerPreferences").replaceKey("/DisplayDocTitle", QPDFObjectHandle::newBool(true));
-        if (!root.getKey("/StructTreeRoot").isDictionary())
-            root.replaceKey("/StructTreeRoot", q.makeIndirectObject(QPDFObjectHandle::parse("<< /Type /StructTreeRoot >>")));
+        if (!root.getKey("/StructTreeRoot").isDictionary()) tag_text(q);
         auto trailer = q.getTrailer();
         if (!trailer.getKey("/Info").isDictionary()) trailer.replaceKey("/Info", q.makeIndirectObject(QPDFObjectHandle::newDictionary()));
         auto info = trailer.getKey("/Info");

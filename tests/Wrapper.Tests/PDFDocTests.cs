@@ -1,5 +1,7 @@
 using System.IO;
+using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using pdftron.Common;
 using pdftron.Filters;
 using pdftron.PDF;
@@ -132,7 +134,7 @@ namespace Wrapper.Tests
         [Fact]
         public void PdfUaAutoConvertMarksTheCopy()
         {
-            string src = TestPdf.Make(new[] { TestPdf.Lines("Accessible") }, "/Lang (de-DE)");
+            string src = TestPdf.Make(new[] { TestPdf.Lines("Accessible"), TestPdf.Lines("Two") + " " + TestPdf.Lines("texts") }, "/Lang (de-DE)");
             string dest = Path.GetTempFileName();
             new PDFUAConformance().AutoConvert(src, dest);
             string pdf = File.ReadAllText(dest, Encoding.Latin1);
@@ -140,9 +142,24 @@ namespace Wrapper.Tests
             Assert.Contains("/Lang (de-DE)", pdf);
             Assert.Contains("/DisplayDocTitle true", pdf);
             Assert.Contains("/Title (" + Path.GetFileNameWithoutExtension(src) + ")", pdf);
-            Assert.Contains("/StructTreeRoot", pdf);
             Assert.Contains("<pdfuaid:part>1</pdfuaid:part>", pdf);
-            Assert.Equal(new[] { "Accessible" }, TestPdf.Text(dest));
+            Assert.Equal(new[] { "Accessible", "Two", "texts" }, TestPdf.Text(dest));
+
+            // Each page's text objects are marked content, each MCID a /P element under the root's /Document.
+            var objects = Regex.Matches(pdf, @"(\d+) 0 obj\s*(.*?)\s*endobj", RegexOptions.Singleline).ToDictionary(m => m.Groups[1].Value, m => m.Groups[2].Value);
+            string Ref(string body, string key) => Regex.Match(body, key + @" (\d+) 0 R").Groups[1].Value;
+            var marked = Regex.Match(pdf, @"/Kids \[ (\d+) 0 R (\d+) 0 R \]").Groups.Values.Skip(1).SelectMany(page => Regex.Matches(
+                objects[Ref(objects[page.Value], "/Contents")], @"/P << /MCID (\d+) >> BDC\s+BT.*?ET\s+EMC", RegexOptions.Singleline).Select(m => page.Value + ":" + m.Groups[1].Value));
+            string document = objects[Ref(objects[Ref(pdf, "/StructTreeRoot")], "/K")];
+            Assert.Contains("/S /Document", document);
+            var elements = Regex.Matches(Regex.Match(document, @"/K \[[^\]]*\]").Value, @"(\d+) 0 R").Select(m => objects[m.Groups[1].Value]).ToList();
+            Assert.All(elements, e => Assert.Contains("/S /P ", e));
+            Assert.Equal(3, marked.Count());
+            Assert.Equal(marked, elements.Select(e => Ref(e, "/Pg") + ":" + Regex.Match(e, @"/K (\d+)").Groups[1].Value));
+            Assert.Matches(@"/Nums \[ 0 \[ \d+ 0 R \] 1 \[ \d+ 0 R \d+ 0 R \] \]", pdf);
+            string again = Path.GetTempFileName();
+            new PDFUAConformance().AutoConvert(dest, again);
+            Assert.Equal(3, Regex.Matches(File.ReadAllText(again, Encoding.Latin1), "BDC").Count);
 
             Assert.Throws<PDFNetException>(() => new PDFUAConformance().AutoConvert(src + ".missing", dest, new PDFUAOptions()));
         }
