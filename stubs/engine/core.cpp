@@ -4,6 +4,7 @@
 #include <qpdf/JSON.hh>
 #include <codecvt>
 #include <cstring>
+#include <filesystem>
 #include <locale>
 #include <unistd.h>
 
@@ -81,7 +82,6 @@ Obj parse_json(const std::string& json) {
     }
 }
 
-std::string json_str(const std::string& s) { return JSON::makeString(s).unparse(); }
 
 static Obj* dict(void* o) {
     auto d = static_cast<Obj*>(o);
@@ -182,19 +182,19 @@ void write_file(const std::string& path, const std::string& data) {
 }
 
 std::string through_temp_file(const std::function<void(const char* path)>& fill) {
-    char tmp[] = "/tmp/trn-XXXXXX";
-    int fd = mkstemp(tmp);
+    std::string tmp = (std::filesystem::temp_directory_path() / "trn-XXXXXX").string();
+    int fd = mkstemp(&tmp[0]);
     if (fd < 0) error("No temporary file");
     close(fd);
     std::string data;
     try {
-        fill(tmp);
+        fill(tmp.c_str());
         data = read_file(tmp);
     } catch (...) {
-        unlink(tmp);
+        unlink(tmp.c_str());
         throw;
     }
-    unlink(tmp);
+    unlink(tmp.c_str());
     return data;
 }
 
