@@ -42,7 +42,6 @@ const Obj* opt(void* options, const char* key);
 double opt_num(void* options, const char* key, double def);
 bool opt_bool(void* options, const char* key, bool def);
 std::string opt_text(void* options, const char* key, const std::string& def);
-std::string json_str(const std::string& s);
 
 // Filters: a file opened for reading or writing.
 struct Filter { FILE* f = nullptr; bool write = false; };
@@ -72,6 +71,5 @@ void set_text(std::vector<Op>& ops, const TextItem& item, const std::string& utf
 QPDFObjectHandle pdf_string(const std::string& utf8_text);
 QPDFPageObjectHelper add_text_page(QPDF& q, const std::string& content);
 void save_doc(QPDF& q, const std::string& path);
-std::string doc_bytes(QPDF& q);
 std::string xml_escape(const std::string& s);
 std::string xml_unescape(std::string s);

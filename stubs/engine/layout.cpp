@@ -12,7 +12,7 @@
 #include <qpdf/QUtil.hh>
 
 enum Kind { FLOW, PARA, RUN, TABLE, ROW, CELL, LIST, ITEM };
-struct Style { std::string face = "Helvetica"; double size = 12; bool bold = false, italic = false; uint8_t color[3] = {0, 0, 0}, bg[3] = {255, 255, 255}; };
+struct Style { std::string face = "Helvetica"; double size = 12; bool bold = false, italic = false; };
 struct Node {
     Kind kind; Node* parent; Style style;
     std::vector<std::unique_ptr<Node>> children;
@@ -83,12 +83,8 @@ API TRN_TextStyledElementSetItalic(Node* n, bool v) { TRY(n->style.italic = v); 
 API TRN_TextStyledElementIsItalic(Node* n, bool* r) { TRY(*r = n->style.italic); }
 API TRN_TextStyledElementSetBold(Node* n, bool v) { TRY(n->style.bold = v); }
 API TRN_TextStyledElementIsBold(Node* n, bool* r) { TRY(*r = n->style.bold); }
-API TRN_TextStyledElementSetTextColor(Node* n, uint8_t r, uint8_t g, uint8_t b) {
-    TRY(n->style.color[0] = r, n->style.color[1] = g, n->style.color[2] = b);
-}
-API TRN_TextStyledElementSetBackgroundColor(Node* n, uint8_t r, uint8_t g, uint8_t b) {
-    TRY(n->style.bg[0] = r, n->style.bg[1] = g, n->style.bg[2] = b);
-}
+API TRN_TextStyledElementSetTextColor(Node*, uint8_t, uint8_t, uint8_t) { return nullptr; }
+API TRN_TextStyledElementSetBackgroundColor(Node*, uint8_t, uint8_t, uint8_t) { return nullptr; }
 
 API TRN_ParagraphAddText(void* n, void* text, void** r) { TRY(Node* run = add(node(n, PARA), RUN); run->text = str(text); *r = run); }
 SET(ParagraphSetSpaceBefore, PARA, double, space_before) GET(ParagraphGetSpaceBefore, PARA, double, space_before)
@@ -153,9 +149,7 @@ API TRN_TableCellMergeCellsDown(void* n, intptr_t num, void** r) {
         if (position(cell->parent) + cell->rowspan + num > table_of(cell)->children.size()) error("Merge goes past the table's edge");
         cell->rowspan += num; *r = cell);
 }
-API TRN_TableCellSetBackgroundColor(void* n, uint8_t r, uint8_t g, uint8_t b) {
-    TRY(Node* c = node(n, CELL); c->style.bg[0] = r, c->style.bg[1] = g, c->style.bg[2] = b);
-}
+API TRN_TableCellSetBackgroundColor(void* n, uint8_t, uint8_t, uint8_t) { TRY(node(n, CELL)); }
 API TRN_TableCellSetBorder(void* n, double thickness, uint8_t, uint8_t, uint8_t) { TRY(node(n, CELL)->border = thickness); }
 GET(TableCellGetBorderThickness, CELL, double, border)
 SET(TableCellSetVerticalAlignment, CELL, int, valign) GET(TableCellGetVerticalAlignment, CELL, int, valign)

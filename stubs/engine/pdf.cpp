@@ -25,13 +25,6 @@ void save_doc(QPDF& q, const std::string& path) {
     w.write();
     if (rename(tmp.c_str(), path.c_str())) error("Cannot write " + path);
 }
-std::string doc_bytes(QPDF& q) {
-    QPDFWriter w(q);
-    w.setOutputMemory();
-    w.write();
-    auto buf = w.getBufferSharedPointer();
-    return std::string((char*)buf->getBuffer(), buf->getSize());
-}
 API TRN_PDFDocSave(void* d, void* path) { TRY(save_doc(doc(d)->q, str(path))); }
 
 struct OpCollector : QPDFObjectHandle::ParserCallbacks {
