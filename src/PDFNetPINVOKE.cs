@@ -16,7 +16,7 @@ internal partial class PDFNetPINVOKE {
   public delegate IntPtr TRN_SignatureHandlerResetFunction([MarshalAs(UnmanagedType.U1)] ref bool result, IntPtr unused);
 
   /// <summary>
-  /// The constructor holds no state and all members are delegate types, so creating an instance has
+  /// The constructor holds no state and the members are delegate types and static externs, so creating an instance has
   /// no effect.
   /// </summary>
   public PDFNetPINVOKE() {

@@ -8,6 +8,9 @@ namespace pdftron.Common
     /// </summary>
     public class PDFNetException : Exception
     {
+        /// <summary>
+        /// Creates the exception with the native error's message.
+        /// </summary>
         public PDFNetException(string message)
             : base(message)
         {

@@ -10,6 +10,9 @@ public class ContentNodeIterator : IDisposable {
 	private IntPtr m_impl = IntPtr.Zero;
 	private Object m_ref;
 
+	/// <summary>
+	/// Wraps a native iterator; reference keeps the document that owns the nodes alive.
+	/// </summary>
 	public ContentNodeIterator(IntPtr impl, Object reference) {
 		this.m_impl = impl;
 		this.m_ref = reference;
@@ -19,6 +22,9 @@ public class ContentNodeIterator : IDisposable {
 		Dispose(false);
 	}
 
+	/// <summary>
+	/// Releases the native iterator.
+	/// </summary>
 	public void Dispose() {
 		Dispose(true);
 	}
@@ -31,6 +37,9 @@ public class ContentNodeIterator : IDisposable {
 		GC.KeepAlive(this);
 	}
 
+	/// <summary>
+	/// Returns true while Current is a valid child.
+	/// </summary>
 	public bool HasNext() {
 		bool ret_val = false;
 		PDFNetException.REX(PDFNetPINVOKE.TRN_ContentNodeIteratorHasNext(this.m_impl, ref ret_val));
@@ -39,6 +48,9 @@ public class ContentNodeIterator : IDisposable {
 		return ret_val;
 	}
 
+	/// <summary>
+	/// Returns the child the iterator is at.
+	/// </summary>
 	public ContentElement Current() {
 		IntPtr ret_ptr = IntPtr.Zero;
 		PDFNetException.REX(PDFNetPINVOKE.TRN_ContentNodeIteratorCurrent(this.m_impl, ref ret_ptr));
@@ -47,6 +59,9 @@ public class ContentNodeIterator : IDisposable {
 		return new ContentElement(ret_ptr, this.m_ref);
 	}
 
+	/// <summary>
+	/// Moves to the next child.
+	/// </summary>
 	public void Next() {
 		PDFNetException.REX(PDFNetPINVOKE.TRN_ContentNodeIteratorNext(this.m_impl));
 		GC.KeepAlive(this);

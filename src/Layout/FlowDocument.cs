@@ -11,6 +11,9 @@ namespace pdftron.Layout {
 public class FlowDocument : IDisposable {
 	private IntPtr m_impl = IntPtr.Zero;
 
+	/// <summary>
+	/// Creates an empty document.
+	/// </summary>
 	public FlowDocument() {
 		PDFNetException.REX(PDFNetPINVOKE.TRN_FlowDocumentCreate(ref m_impl));
 	}
@@ -19,6 +22,9 @@ public class FlowDocument : IDisposable {
 		Dispose(false);
 	}
 
+	/// <summary>
+	/// Releases the native document and its content tree.
+	/// </summary>
 	public void Dispose() {
 		Dispose(true);
 	}
@@ -31,6 +37,9 @@ public class FlowDocument : IDisposable {
 		GC.KeepAlive(this);
 	}
 
+	/// <summary>
+	/// Adds an empty paragraph at the end of the document.
+	/// </summary>
 	public Paragraph AddParagraph() {
 		IntPtr ret_ptr = IntPtr.Zero;
 		PDFNetException.REX(PDFNetPINVOKE.TRN_FlowDocumentAddParagraph(this.m_impl, ref ret_ptr));
@@ -38,6 +47,9 @@ public class FlowDocument : IDisposable {
 		return new Paragraph(ret_ptr, this);
 	}
 
+	/// <summary>
+	/// Adds a paragraph holding text at the end of the document.
+	/// </summary>
 	public Paragraph AddParagraph(String text) {
 		pdftronprivate.trn.UString text_upriv = pdftronprivate.trn.UString.ConvertToUString(text);
 		IntPtr ret_ptr = IntPtr.Zero;
@@ -47,6 +59,9 @@ public class FlowDocument : IDisposable {
 		return new Paragraph(ret_ptr, this);
 	}
 
+	/// <summary>
+	/// Adds an empty table at the end of the document.
+	/// </summary>
 	public Table AddTable() {
 		IntPtr ret_ptr = IntPtr.Zero;
 		PDFNetException.REX(PDFNetPINVOKE.TRN_FlowDocumentAddTable(this.m_impl, ref ret_ptr));
@@ -54,6 +69,9 @@ public class FlowDocument : IDisposable {
 		return new Table(ret_ptr, this);
 	}
 
+	/// <summary>
+	/// Adds an empty list at the end of the document.
+	/// </summary>
 	public List AddList() {
 		IntPtr ret_ptr = IntPtr.Zero;
 		PDFNetException.REX(PDFNetPINVOKE.TRN_FlowDocumentAddList(this.m_impl, ref ret_ptr));

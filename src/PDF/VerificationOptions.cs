@@ -116,6 +116,9 @@ namespace pdftron.PDF
             GC.KeepAlive(this);
         }
 
+        /// <summary>
+        /// Returns true when the signer's certificate is trusted.
+        /// </summary>
         public bool WasSuccessful()
         {
             bool ret = false;
@@ -124,6 +127,9 @@ namespace pdftron.PDF
             return ret;
         }
 
+        /// <summary>
+        /// Returns the trust check's result as text.
+        /// </summary>
         public string GetResultString()
         {
             UString ret = new UString();

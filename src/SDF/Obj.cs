@@ -28,6 +28,9 @@ namespace pdftron.SDF
             return ret != IntPtr.Zero ? new Obj(ret) : null;
         }
 
+        /// <summary>
+        /// Returns true when this value is null.
+        /// </summary>
         public bool IsNull()
         {
             bool ret = false;
@@ -36,6 +39,9 @@ namespace pdftron.SDF
             return ret;
         }
 
+        /// <summary>
+        /// Returns this value as a number.
+        /// </summary>
         public double GetNumber()
         {
             double ret = 0;
@@ -44,6 +50,9 @@ namespace pdftron.SDF
             return ret;
         }
 
+        /// <summary>
+        /// Returns this value as a bool.
+        /// </summary>
         public bool GetBool()
         {
             bool ret = false;
@@ -52,6 +61,9 @@ namespace pdftron.SDF
             return ret;
         }
 
+        /// <summary>
+        /// Returns this value as text.
+        /// </summary>
         public string GetAsPDFText()
         {
             UString ret = new UString();
