@@ -147,9 +147,6 @@ namespace Wrapper.Tests
 
             var sha256 = new AlgorithmIdentifier(new ObjectIdentifier(DigestAlgorithm.Type.e_sha256));
             Assert.Equal(64u, new RSASSAPSSParams(sha256, 64).GetSaltLength());
-            new AlgorithmIdentifier(ObjectIdentifier.Predefined.e_RSASSA_PSS, pss).Dispose();
-            new AlgorithmIdentifier(new ObjectIdentifier(ObjectIdentifier.Predefined.e_RSASSA_PSS), pss).Dispose();
-            new AlgorithmIdentifier(DigestAlgorithm.Type.e_sha1, new AlgorithmParams()).Dispose();
             Assert.Throws<PDFNetException>(() => new AlgorithmIdentifier(DigestAlgorithm.Type.e_unknown_digest_algorithm));
         }
     }

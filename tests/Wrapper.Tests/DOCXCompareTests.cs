@@ -11,7 +11,7 @@ namespace Wrapper.Tests
 {
     public class DOCXCompareTests
     {
-        /// A minimal DOCX package whose body holds the given paragraphs' XML.
+        // A minimal DOCX package whose body holds the given paragraphs' XML.
         static string Docx(string modified, params string[] paragraphs)
         {
             string path = Path.GetTempFileName();

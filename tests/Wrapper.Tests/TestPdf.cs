@@ -6,11 +6,11 @@ using System.Text.RegularExpressions;
 
 namespace Wrapper.Tests
 {
-    /// Writes small PDFs for the tests and reads the text back from saved files.
+    // Writes small PDFs for the tests and reads the text back from saved files.
     static class TestPdf
     {
-        /// pages: each page's content stream. catalog, page: extra dictionary entries. objects:
-        /// extra objects, numbered from 4 + 2 * pages.Length on.
+        // pages: each page's content stream. catalog, page: extra dictionary entries. objects:
+        // extra objects, numbered from 4 + 2 * pages.Length on.
         public static string Make(string[] pages, string catalog = "", string page = "", params string[] objects)
         {
             var bodies = new List<string>
@@ -41,13 +41,13 @@ namespace Wrapper.Tests
             return path;
         }
 
-        /// A page showing each line with Tj, a line below the other.
+        // A page showing each line with Tj, a line below the other.
         public static string Lines(params string[] lines)
         {
             return "BT /F1 12 Tf 72 720 Td 14 TL " + string.Join(" ", lines.Select(l => "(" + l + ") Tj T*")) + " ET";
         }
 
-        /// The strings shown in a saved file, in order.
+        // The strings shown in a saved file, in order.
         public static string[] Text(string path)
         {
             return Regex.Matches(File.ReadAllText(path, Encoding.Latin1), @"\(((?:\\.|[^\\)])*)\)\s*(?:Tj|')").Select(m => Regex.Replace(m.Groups[1].Value, @"\\(.)", "$1")).ToArray();

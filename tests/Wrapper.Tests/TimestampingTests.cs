@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Wrapper.Tests
 {
-    /// Runs the stand-in timestamp authority (stubs/tsa) on a free loopback port.
+    // Runs the stand-in timestamp authority (stubs/tsa) on a free loopback port.
     public sealed class StandInTsa : IDisposable
     {
         readonly Process process;
