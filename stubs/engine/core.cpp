@@ -82,7 +82,6 @@ Obj parse_json(const std::string& json) {
     }
 }
 
-
 static Obj* dict(void* o) {
     auto d = static_cast<Obj*>(o);
     if (d->t != Obj::Dict) error("Not a dictionary");

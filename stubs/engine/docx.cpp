@@ -1,8 +1,9 @@
 // Stands in for the engine's Office comparison on libzip and plain XML text work: the two
 // documents' paragraphs (the text of their w:t runs) are diffed, and the output is the revised
 // package whose body marks deleted paragraphs as w:del (with w:delText) and inserted ones as
-// w:ins, their paragraph marks too. Leaves out run-level (word) differences, formatting changes, and the content between
-// paragraphs such as table structure: the body is rebuilt as its paragraphs in order.
+// w:ins, their paragraph marks too. Leaves out run-level (word) differences, formatting changes,
+// and the content between paragraphs such as table structure: the body is rebuilt as its
+// paragraphs in order.
 #include "engine.h"
 #include <zip.h>
 #include <ctime>
@@ -66,8 +67,12 @@ static std::string para_text(const std::string& p, bool skip_struck) {
 }
 
 struct Marks { std::string attrs; int id = 1; };
+// The open tag of a w:del or w:ins, with the next id and the author and date, left unclosed.
+static std::string mark_tag(Marks& m, const char* tag) {
+    return "<" + std::string(tag) + " w:id=\"" + std::to_string(m.id++) + "\"" + m.attrs;
+}
 static std::string mark(Marks& m, const char* tag, const std::string& inner) {
-    return "<" + std::string(tag) + " w:id=\"" + std::to_string(m.id++) + "\"" + m.attrs + ">" + inner + "</" + tag + ">";
+    return mark_tag(m, tag) + ">" + inner + "</" + tag + ">";
 }
 static std::string deleted_run(Marks& m, std::string run) {
     for (size_t p; (p = run.find("<w:t")) != std::string::npos && (run[p + 4] == ' ' || run[p + 4] == '>');) run.replace(p, 4, "<w:delText");
@@ -94,7 +99,7 @@ static std::string ppr(const std::string& p) {
 }
 // The paragraph with its paragraph mark marked as tag (w:del or w:ins), first in its w:pPr's w:rPr.
 static std::string mark_para(Marks& m, const char* tag, std::string p) {
-    std::string mk = "<" + std::string(tag) + " w:id=\"" + std::to_string(m.id++) + "\"" + m.attrs + "/>", props = ppr(p);
+    std::string mk = mark_tag(m, tag) + "/>", props = ppr(p);
     size_t at = p.find('>') + 1;
     p.erase(at, props.size());
     if (props.size() <= 8) props = "<w:pPr></w:pPr>";
