@@ -9,7 +9,6 @@
 #include <cmath>
 #include <cstring>
 #include <set>
-#include <qpdf/QUtil.hh>
 
 enum Kind { FLOW, PARA, RUN, TABLE, ROW, CELL, LIST, ITEM };
 struct Style { std::string face = "Helvetica"; double size = 12; bool bold = false, italic = false; };
@@ -300,13 +299,6 @@ struct Pager {
         }
     }
 };
-// Text in the WinAnsiEncoding that add_text_page's font declares.
-static std::string pdf_literal(const std::string& utf8_text) {
-    std::string bytes;
-    QUtil::utf8_to_win_ansi(utf8_text, bytes, '?');
-    return QPDFObjectHandle::newString(bytes).unparse();
-}
-
 API TRN_FlowDocumentPaginateToPDF(void* n, void** r) {
     TRY(Pager pager; pager.walk(node(n, FLOW), 0);
         auto d = std::make_unique<Doc>(); d->q.emptyPDF(); d->q.setSuppressWarnings(true);
@@ -315,7 +307,7 @@ API TRN_FlowDocumentPaginateToPDF(void* n, void** r) {
         for (auto& line : pager.lines) {
             if (y < 72 && !content.empty()) add_text_page(d->q, content), content.clear(), y = 720;
             content += "BT /F1 " + std::to_string(line.size) + " Tf " + std::to_string(72 + line.indent) + " " + std::to_string(y) +
-                       " Td " + pdf_literal(line.text) + " Tj ET\n";
+                       " Td " + pdf_string(line.text).unparse() + " Tj ET\n";
             y -= line.size * 1.4;
         }
         add_text_page(d->q, content);

@@ -1,9 +1,10 @@
 // Stands in for the engine's PDF document area on qpdf: opening and saving documents, page text,
 // find and replace, sanitizing, XLIFF extraction and application, and PDF/UA conversion.
 // Leaves out: reflow, alignment and batch size of find and replace (layout work); the structure
-// tags and package ids that extraction adds to the document; fonts' own encodings (strings are
-// read as PDFDocEncoding); occluded text, which needs a renderer and is reported false; in PDF/UA
-// tagging, any structure beyond paragraphs (no headings, lists, tables or figures are recognised).
+// tags and package ids that extraction adds to the document; fonts' own encodings (shown strings
+// are read and written as WinAnsiEncoding); occluded text, which needs a renderer and is reported
+// false; in PDF/UA tagging, any structure beyond paragraphs (no headings, lists, tables or figures
+// are recognised).
 #include "engine.h"
 #include <qpdf/QPDFWriter.hh>
 #include <qpdf/QUtil.hh>
@@ -56,11 +57,11 @@ void set_page_ops(QPDF& q, QPDFPageObjectHelper& page, const std::vector<Op>& op
 
 static std::string shown(const Op& op) {
     std::string s;
-    if (op.op == "Tj" || op.op == "'") s = op.args.at(0).getUTF8Value();
-    else if (op.op == "\"") s = op.args.at(2).getUTF8Value();
+    if (op.op == "Tj" || op.op == "'") s = op.args.at(0).getStringValue();
+    else if (op.op == "\"") s = op.args.at(2).getStringValue();
     else if (op.op == "TJ")
-        for (auto& e : op.args.at(0).getArrayAsVector()) if (e.isString()) s += e.getUTF8Value();
-    return s;
+        for (auto& e : op.args.at(0).getArrayAsVector()) if (e.isString()) s += e.getStringValue();
+    return QUtil::win_ansi_to_utf8(s);
 }
 std::vector<TextItem> text_items(const std::vector<Op>& ops) {
     std::vector<TextItem> items;
@@ -92,7 +93,7 @@ std::vector<TextItem> text_items(const std::vector<Op>& ops) {
 
 QPDFObjectHandle pdf_string(const std::string& utf8_text) {
     std::string bytes;
-    QUtil::utf8_to_pdf_doc(utf8_text, bytes, '?');
+    QUtil::utf8_to_win_ansi(utf8_text, bytes, '?');
     return QPDFObjectHandle::newString(bytes);
 }
 void set_text(std::vector<Op>& ops, const TextItem& item, const std::string& utf8_text) {

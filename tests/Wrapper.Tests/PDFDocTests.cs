@@ -41,6 +41,8 @@ namespace Wrapper.Tests
         {
             Assert.Equal(new[] { "A dog and a dog" }, FindReplaceInto(new[] { "A cat and a Cat" }, "CAT", "dog"));
             Assert.Equal(new[] { "Hello" }, FindReplaceInto(new[] { "Hello" }, "", "X"));
+            // The page font's WinAnsiEncoding has the euro sign at octal 200.
+            Assert.Equal(new[] { "5 EUR net" }, FindReplaceInto(new[] { @"5 \200 net" }, "€", "EUR"));
             Assert.Equal(new[] { "A cat and a DOG" }, FindReplaceInto(new[] { "A cat and a Cat" }, "Cat", "DOG", new FindReplaceOptions().SetMatchCase(true)));
             Assert.Equal(new[] { "the dog in the catalog" }, FindReplaceInto(new[] { "the cat in the catalog" }, "cat", "dog", new FindReplaceOptions().SetWholeWords(true)));
             Assert.Equal(new[] { "Order X, price $5" }, FindReplaceInto(new[] { "Order 12-345, price $5" }, "1?-*5", "X",

@@ -17,7 +17,7 @@ namespace Wrapper.Tests
             {
                 "<< /Type /Catalog /Pages 2 0 R " + catalog + " >>",
                 "<< /Type /Pages /Kids [" + string.Join(" ", pages.Select((_, i) => (4 + 2 * i) + " 0 R")) + "] /Count " + pages.Length + " >>",
-                "<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica >>",
+                "<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica /Encoding /WinAnsiEncoding >>",
             };
             for (int i = 0; i < pages.Length; i++)
             {
