@@ -79,14 +79,16 @@ static std::string deleted_run(Marks& m, std::string run) {
     for (size_t p; (p = run.find("</w:t>")) != std::string::npos;) run.replace(p, 6, "</w:delText>");
     return mark(m, "w:del", run);
 }
-// A revised paragraph, its runs wrapped in w:ins when inserted, struck runs as w:del when asked.
+// A revised paragraph, struck runs as w:del when asked, and its runs (w:del included) wrapped in
+// w:ins when inserted.
 static std::string revised_para(Marks& m, const std::string& p, bool inserted, bool struck_deleted) {
     std::string out;
     size_t last = 0;
     for (auto& r : elements(p, "w:r")) {
         std::string run = p.substr(r.first, r.second - r.first);
         out += p.substr(last, r.first - last);
-        out += struck_deleted && struck(run) ? deleted_run(m, run) : inserted ? mark(m, "w:ins", run) : run;
+        if (struck_deleted && struck(run)) run = deleted_run(m, run);
+        out += inserted ? mark(m, "w:ins", run) : run;
         last = r.second;
     }
     return out + p.substr(last);

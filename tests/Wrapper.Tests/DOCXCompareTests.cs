@@ -96,6 +96,9 @@ namespace Wrapper.Tests
             Assert.Contains("<w:del w:id=\"1\" w:author=\"Unknown\" w:date=\"2030-01-01T00:00:00Z\"><w:r><w:rPr><w:strike/></w:rPr><w:delText> gone</w:delText></w:r></w:del>", Body(output));
             Assert.DoesNotContain("<w:ins", Body(output));
             Assert.DoesNotContain("<w:delText>!", Body(output));
+            // A struck run of an inserted paragraph is inserted, then deleted: its w:del sits inside a w:ins.
+            DOCXCompare.Compare(Docx("2026-01-01T00:00:00Z"), revised, output, struck).Dispose();
+            Assert.Matches("<w:ins [^>]*><w:del [^>]*><w:r><w:rPr><w:strike/></w:rPr><w:delText> gone</w:delText></w:r></w:del></w:ins>", Body(output));
 
             DOCXCompare.Compare(original, revised, output, new DOCXCompareOptions().SetDateMode(DOCXCompareOptions.DateMode.e_current_date)).Dispose();
             Assert.Matches("w:date=\"20\\d\\d-\\d\\d-\\d\\dT\\d\\d:\\d\\d:\\d\\dZ\"", Body(output));
