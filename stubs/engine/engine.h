@@ -69,6 +69,7 @@ void set_page_ops(QPDF& q, QPDFPageObjectHelper& page, const std::vector<Op>& op
 std::vector<TextItem> text_items(const std::vector<Op>& ops);
 void set_text(std::vector<Op>& ops, const TextItem& item, const std::string& utf8_text);
 QPDFObjectHandle pdf_string(const std::string& utf8_text);
+QPDFObjectHandle helvetica();
 QPDFPageObjectHelper add_text_page(QPDF& q, const std::string& content);
 void save_doc(QPDF& q, const std::string& path);
 std::string xml_escape(const std::string& s);

@@ -209,8 +209,7 @@ static void set_icr_layer(QPDF& q, QPDFPageObjectHelper& page, const std::vector
     if (!p.getKey("/Resources").isDictionary()) p.replaceKey("/Resources", QPDFObjectHandle::newDictionary());
     auto res = p.getKey("/Resources");
     if (!res.getKey("/Font").isDictionary()) res.replaceKey("/Font", QPDFObjectHandle::newDictionary());
-    res.getKey("/Font").replaceKey(
-        "/FICR", QPDFObjectHandle::parse("<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica /Encoding /WinAnsiEncoding >>"));
+    res.getKey("/Font").replaceKey("/FICR", helvetica());
     page.getObjectHandle().replaceKey("/Contents", QPDFObjectHandle::newStream(&q, ops_content(ops) + layer + "ET EMC\n"));
 }
 

@@ -96,6 +96,10 @@ QPDFObjectHandle pdf_string(const std::string& utf8_text) {
     QUtil::utf8_to_win_ansi(utf8_text, bytes, '?');
     return QPDFObjectHandle::newString(bytes);
 }
+// Helvetica in the WinAnsiEncoding that pdf_string writes.
+QPDFObjectHandle helvetica() {
+    return QPDFObjectHandle::parse("<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica /Encoding /WinAnsiEncoding >>");
+}
 void set_text(std::vector<Op>& ops, const TextItem& item, const std::string& utf8_text) {
     Op& o = ops[item.op];
     if (o.op == "TJ") o.args[0] = QPDFObjectHandle::newArray({pdf_string(utf8_text)});
@@ -103,10 +107,9 @@ void set_text(std::vector<Op>& ops, const TextItem& item, const std::string& utf
 }
 
 QPDFPageObjectHelper add_text_page(QPDF& q, const std::string& content) {
-    auto font = QPDFObjectHandle::parse("<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica /Encoding /WinAnsiEncoding >>");
     auto page = QPDFObjectHandle::parse("<< /Type /Page /MediaBox [0 0 612 792] >>");
     page.replaceKey("/Resources", QPDFObjectHandle::parse("<< /Font << >> >>"));
-    page.getKey("/Resources").getKey("/Font").replaceKey("/F1", q.makeIndirectObject(font));
+    page.getKey("/Resources").getKey("/Font").replaceKey("/F1", q.makeIndirectObject(helvetica()));
     page.replaceKey("/Contents", QPDFObjectHandle::newStream(&q, content));
     QPDFPageObjectHelper helper(q.makeIndirectObject(page));
     QPDFPageDocumentHelper(q).addPage(helper, false);
