@@ -74,7 +74,8 @@ static void verify(Result& r, Trust* trust, TS_RESP* resp, const std::string& di
     if (v->imprint != DIGEST_VERIFIED) r.text += "The message imprint does not match the request\n";
     const ASN1_INTEGER* got_nonce = TS_TST_INFO_get_nonce(info);
     if (nonce && !got_nonce) v->unsupported.push_back("The response lacks the nonce that was requested");
-    if (nonce && got_nonce && ASN1_INTEGER_cmp(nonce, got_nonce)) r.text += "The response's nonce does not match the request\n";
+    bool nonce_differs = nonce && got_nonce && ASN1_INTEGER_cmp(nonce, got_nonce);
+    if (nonce_differs) r.text += "The response's nonce does not match the request\n";
     if (!TS_TST_INFO_get_accuracy(info)) v->unsupported.push_back("The response gives no accuracy");
 
     unsigned char* token_der = nullptr;
@@ -116,7 +117,7 @@ static void verify(Result& r, Trust* trust, TS_RESP* resp, const std::string& di
     }
     sk_X509_free(signers);
     CMS_ContentInfo_free(cms);
-    r.status = v->imprint == DIGEST_VERIFIED && v->cms == DIGEST_VERIFIED && !(nonce && got_nonce && ASN1_INTEGER_cmp(nonce, got_nonce));
+    r.status = v->imprint == DIGEST_VERIFIED && v->cms == DIGEST_VERIFIED && !nonce_differs;
 }
 
 static void test(Result& r, Config* c, Trust* trust) {
@@ -132,13 +133,13 @@ static void test(Result& r, Config* c, Trust* trust) {
     TS_REQ_set_version(req, 1);
     TS_REQ_set_msg_imprint(req, imprint);
     TS_REQ_set_cert_req(req, 1);
-    ASN1_INTEGER* nonce = nullptr;
+    std::unique_ptr<ASN1_INTEGER, void (*)(ASN1_INTEGER*)> nonce(nullptr, ASN1_INTEGER_free);
     if (c->nonce) {
         uint64_t n;
         RAND_bytes((unsigned char*)&n, sizeof n);
-        nonce = ASN1_INTEGER_new();
-        ASN1_INTEGER_set_uint64(nonce, n >> 1);
-        TS_REQ_set_nonce(req, nonce);
+        nonce.reset(ASN1_INTEGER_new());
+        ASN1_INTEGER_set_uint64(nonce.get(), n >> 1);
+        TS_REQ_set_nonce(req, nonce.get());
     }
     r.request = der(req);
     TS_MSG_IMPRINT_free(imprint);
@@ -167,19 +168,18 @@ static void test(Result& r, Config* c, Trust* trust) {
     curl_easy_getinfo(curl, CURLINFO_RESPONSE_CODE, &http);
     curl_slist_free_all(headers);
     curl_easy_cleanup(curl);
-    if (rc != CURLE_OK) { r.text += std::string("HTTP request failed: ") + curl_easy_strerror(rc) + "\n"; ASN1_INTEGER_free(nonce); return; }
+    if (rc != CURLE_OK) { r.text += std::string("HTTP request failed: ") + curl_easy_strerror(rc) + "\n"; return; }
     r.text += "HTTP status: " + std::to_string(http) + "\n";
-    if (http != 200) { ASN1_INTEGER_free(nonce); return; }
+    if (http != 200) return;
 
     const unsigned char* p = (const unsigned char*)body.data();
     TS_RESP* resp = d2i_TS_RESP(nullptr, &p, body.size());
-    if (!resp) { r.text += "The answer is no timestamp response\n"; ASN1_INTEGER_free(nonce); return; }
+    if (!resp) { r.text += "The answer is no timestamp response\n"; return; }
     long pki = ASN1_INTEGER_get(TS_STATUS_INFO_get0_status(TS_RESP_get_status_info(resp)));
     static const char* names[] = {"granted", "granted with modifications", "rejection", "waiting", "revocation warning", "revocation notification"};
     r.text += std::string("PKI status: ") + (pki >= 0 && pki <= 5 ? names[pki] : "unknown") + "\n";
-    if (pki == 0 || pki == 1) verify(r, trust, resp, std::string((char*)digest, sizeof digest), nonce);
+    if (pki == 0 || pki == 1) verify(r, trust, resp, std::string((char*)digest, sizeof digest), nonce.get());
     TS_RESP_free(resp);
-    ASN1_INTEGER_free(nonce);
 }
 
 API TRN_TimestampingConfigurationTestConfiguration(Config* c, Trust* trust, void** result) {
