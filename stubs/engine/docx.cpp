@@ -45,16 +45,18 @@ static std::vector<std::pair<size_t, size_t>> elements(const std::string& xml, c
     }
     return found;
 }
+// The text inside element e of xml (found by elements with tag); "" when e is self-closing.
+static std::string inner(const std::string& xml, std::pair<size_t, size_t> e, const std::string& tag) {
+    size_t open_end = xml.find('>', e.first);
+    return xml[open_end - 1] == '/' ? "" : xml.substr(open_end + 1, e.second - open_end - tag.size() - 4);
+}
 static bool struck(const std::string& run) {
     size_t p = run.find("<w:strike");
     return p != std::string::npos && run.compare(p, 9 + 14, "<w:strike w:val=\"false\"") && run.compare(p, 9 + 10, "<w:strike w:val=\"0\"");
 }
 static std::string run_text(const std::string& run) {
     std::string text;
-    for (auto& t : elements(run, "w:t")) {
-        size_t open_end = run.find('>', t.first);
-        if (run[open_end - 1] != '/') text += xml_unescape(run.substr(open_end + 1, t.second - open_end - 7));
-    }
+    for (auto& t : elements(run, "w:t")) text += xml_unescape(inner(run, t, "w:t"));
     return text;
 }
 static std::string para_text(const std::string& p, bool skip_struck) {
@@ -131,10 +133,7 @@ static std::string compare(const std::string& original, const std::string& revis
         int mode = (int)opt_num(options, "DateMode", 0);
         if (mode == 0) {
             auto m = elements(rev.second, "dcterms:modified");
-            if (!m.empty()) {
-                size_t open_end = rev.second.find('>', m[0].first);
-                date = rev.second.substr(open_end + 1, m[0].second - open_end - 20);
-            }
+            if (!m.empty()) date = inner(rev.second, m[0], "dcterms:modified");
         } else if (mode == 1) {
             char buf[32];
             time_t now = time(nullptr);
