@@ -133,6 +133,7 @@ internal partial class PDFNetPINVOKE {
   [DllImport("trn")] public static extern IntPtr TRN_ContentNodeIteratorNext(IntPtr itr);
   [DllImport("trn")] public static extern IntPtr TRN_ContentNodeIteratorDestroy(IntPtr itr);
   [DllImport("trn")] public static extern IntPtr TRN_ListAsContentElement(IntPtr list, ref IntPtr result);
+  [DllImport("trn")] public static extern IntPtr TRN_ListGetLabelStyle(IntPtr list, ref IntPtr result);
   [DllImport("trn")] public static extern IntPtr TRN_ListSetNumberFormat(IntPtr list, pdftron.Layout.List.NumberFormat format, IntPtr suffix, [MarshalAs(UnmanagedType.U1)] bool cascade);
   [DllImport("trn")] public static extern IntPtr TRN_ListSetStartIndex(IntPtr list, int index);
   [DllImport("trn")] public static extern IntPtr TRN_ListAddItem(IntPtr list, ref IntPtr result);

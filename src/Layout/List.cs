@@ -93,9 +93,9 @@ public class List : ContentNode {
 	/// <returns> The label style</returns>
 	public TextStyledElement GetLabelStyle() {
 		IntPtr ret_ptr = IntPtr.Zero;
-		// The label style is built on the list's element handle, which is the same value stored in
-		// u.
-		PDFNetException.REX(PDFNetPINVOKE.TRN_ListAsContentElement(this.m_impl, ref ret_ptr));
+		// The label style is the list's own style for its labels, apart from the element handle u
+		// that styles the list's content.
+		PDFNetException.REX(PDFNetPINVOKE.TRN_ListGetLabelStyle(this.m_impl, ref ret_ptr));
 		GC.KeepAlive(this);
 		GC.KeepAlive(this.m_ref);
 		// Passing m_ref rather than this means the style wrapper does not keep this List wrapper

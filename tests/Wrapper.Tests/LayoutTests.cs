@@ -59,13 +59,16 @@ namespace Wrapper.Tests
         {
             using var flow = new FlowDocument();
             List list = flow.AddList();
+            TextStyledElement style = list.GetTextStyledElement();
+            style.SetFontFace("Courier");
+            style.SetFontSize(9);
+            style.SetBold(true);
+            style.SetItalic(true);
             TextStyledElement label = list.GetLabelStyle();
-            label.SetFontFace("Courier");
-            label.SetFontSize(9);
-            label.SetBold(true);
-            label.SetItalic(true);
+            label.SetFontFace("Symbol");
             label.SetTextColor(255, 0, 0);
             label.SetBackgroundColor(0, 0, 255);
+            Assert.Equal("Symbol", list.GetLabelStyle().GetFontFace());
             TextStyledElement item = list.AddItem().GetTextStyledElement();
             Assert.Equal("Courier", item.GetFontFace());
             Assert.Equal(9, item.GetFontSize());
