@@ -15,7 +15,7 @@ struct Style { std::string face = "Helvetica"; double size = 12; bool bold = fal
 struct Node {
     Kind kind; Node* parent; Style style;
     std::vector<std::unique_ptr<Node>> children;
-    std::unique_ptr<Node> label;
+    std::unique_ptr<Node> label_style;
     std::string text;
     double space_before = NAN, space_after = NAN, start_indent = 0, end_indent = 0, text_indent = 0, border = 0,
            default_tab = 36, row_height = 14, column_width = 72, width = 1;
@@ -36,7 +36,7 @@ static Node* add(Node* parent, Kind kind) {
     parent->children.push_back(std::make_unique<Node>());
     Node* n = parent->children.back().get();
     n->kind = kind, n->parent = parent, n->style = parent->style, n->row_height = kind == ROW ? NAN : n->row_height;
-    if (kind == LIST) n->label.reset(new Node{RUN, n, n->style});
+    if (kind == LIST) n->label_style.reset(new Node{RUN, n, n->style});
     if (kind == LIST && parent->kind == ITEM && parent->parent->cascade) {
         Node* list = parent->parent;
         n->format = list->format, n->suffix = list->suffix, n->cascade = true;
@@ -174,7 +174,7 @@ static void cascade(Node* n, int format, const std::string& suffix) {
 }
 API TRN_ListAsContentElement(void* n, void** r) { TRY(*r = node(n, LIST)); }
 // A list's label (its bullet or number) has a style of its own, which starts as the list's.
-API TRN_ListGetLabelStyle(void* n, void** r) { TRY(*r = node(n, LIST)->label.get()); }
+API TRN_ListGetLabelStyle(void* n, void** r) { TRY(*r = node(n, LIST)->label_style.get()); }
 API TRN_ListSetNumberFormat(void* n, int format, void* suffix, bool casc) {
     TRY(Node* l = node(n, LIST); l->format = format, l->suffix = str(suffix), l->cascade = casc;
         if (casc) cascade(l, format, l->suffix));
