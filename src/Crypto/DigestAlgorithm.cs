@@ -51,19 +51,19 @@ namespace pdftron.Crypto
 			try {
 				PDFNetException.REX(PDFNetPINVOKE.NORTEZO_DigestAlgorithmCalculateDigest(in_digest_algorithm_type, __in_message_buf_ptr, new System.IntPtr(in_message_buf.Length), ref __ret));
 
-				IntPtr __v1 = IntPtr.Zero;
-				IntPtr __v2 = IntPtr.Zero;
-				PDFNetException.REX(PDFNetPINVOKE.NORTEZO_VectorGetData(__ret, ref __v1));
-				PDFNetException.REX(PDFNetPINVOKE.NORTEZO_VectorGetSize(__ret, ref __v2));
+				IntPtr __data = IntPtr.Zero;
+				IntPtr __size = IntPtr.Zero;
+				PDFNetException.REX(PDFNetPINVOKE.NORTEZO_VectorGetData(__ret, ref __data));
+				PDFNetException.REX(PDFNetPINVOKE.NORTEZO_VectorGetSize(__ret, ref __size));
 
 				// The size arrives as an IntPtr; ToInt32 throws OverflowException in a 64-bit
 				// process if it exceeds int.MaxValue.
-				int __len = __v2.ToInt32();
+				int __len = __size.ToInt32();
 				byte[] ret  = new byte[__len];
 				// The bytes are copied into a managed array before the finally block hands __ret
 				// to VectorDestroyKeepContents, so the returned array is independent of the native
 				// vector.
-				Marshal.Copy(__v1, ret, 0, __len);
+				Marshal.Copy(__data, ret, 0, __len);
 
 				return ret;
 
@@ -98,14 +98,14 @@ namespace pdftron.Crypto
 				PDFNetException.REX(PDFNetPINVOKE.NORTEZO_DigestAlgorithmSignDigest(__digest_buf_ptr, new System.IntPtr(digest_buf.Length), 
 					digest_algorithm_type, pkcs12_keyfile_path_ustring.mp_impl, pkcs12_password_ustring.mp_impl, ref __ret));
 
-				IntPtr __v1 = IntPtr.Zero;
-				IntPtr __v2 = IntPtr.Zero;
-				PDFNetException.REX(PDFNetPINVOKE.NORTEZO_VectorGetData(__ret, ref __v1));
-				PDFNetException.REX(PDFNetPINVOKE.NORTEZO_VectorGetSize(__ret, ref __v2));
+				IntPtr __data = IntPtr.Zero;
+				IntPtr __size = IntPtr.Zero;
+				PDFNetException.REX(PDFNetPINVOKE.NORTEZO_VectorGetData(__ret, ref __data));
+				PDFNetException.REX(PDFNetPINVOKE.NORTEZO_VectorGetSize(__ret, ref __size));
 
-				int __len = __v2.ToInt32();
+				int __len = __size.ToInt32();
 				byte[] ret  = new byte[__len];
-				Marshal.Copy(__v1, ret, 0, __len);
+				Marshal.Copy(__data, ret, 0, __len);
 
 				return ret;
 			} finally {
@@ -145,14 +145,14 @@ namespace pdftron.Crypto
 				PDFNetException.REX(PDFNetPINVOKE.NORTEZO_DigestAlgorithmSignDigestWithKeyfileBuffer(__digest_buf_ptr, new System.IntPtr(digest_buf.Length), 
 					digest_algorithm_type, __pkcs12_buf_ptr, new System.IntPtr(pkcs12_buf.Length), pkcs12_password_ustring.mp_impl, ref __ret));
 
-				IntPtr __v1 = IntPtr.Zero;
-				IntPtr __v2 = IntPtr.Zero;
-				PDFNetException.REX(PDFNetPINVOKE.NORTEZO_VectorGetData(__ret, ref __v1));
-				PDFNetException.REX(PDFNetPINVOKE.NORTEZO_VectorGetSize(__ret, ref __v2));
+				IntPtr __data = IntPtr.Zero;
+				IntPtr __size = IntPtr.Zero;
+				PDFNetException.REX(PDFNetPINVOKE.NORTEZO_VectorGetData(__ret, ref __data));
+				PDFNetException.REX(PDFNetPINVOKE.NORTEZO_VectorGetSize(__ret, ref __size));
 
-				int __len = __v2.ToInt32();
+				int __len = __size.ToInt32();
 				byte[] ret  = new byte[__len];
-				Marshal.Copy(__v1, ret, 0, __len);
+				Marshal.Copy(__data, ret, 0, __len);
 
 				return ret;
 			} finally {
