@@ -775,10 +775,10 @@ namespace pdftron.PDF
         /// </summary>
         public string GetTemplateLeftDelimiter()
         {
-            pdftron.SDF.Obj lef_delim = mDict.FindObj("TemplateLeftDelimiter");
-            if (lef_delim != null && !lef_delim.IsNull())
+            pdftron.SDF.Obj left_delim = mDict.FindObj("TemplateLeftDelimiter");
+            if (left_delim != null && !left_delim.IsNull())
             {
-                return lef_delim.GetAsPDFText();
+                return left_delim.GetAsPDFText();
             }
 
             // Unlike the other string options, the left delimiter defaults to "{{" rather than an
