@@ -191,13 +191,13 @@ public static class Sanitizer
 	/// </summary>
 	public static SanitizeOptions GetSanitizableContent(PDFDoc doc)
 	{
-		// The native call writes its result into impl.mp_impl through the ref. The next statements
-		// convert and destroy it in one step, so impl is not used again.
-		pdftronprivate.trn.UString impl = new pdftronprivate.trn.UString();
-		pdftron.Common.PDFNetException.REX(PDFNetPINVOKE.TRN_SanitizerGetSanitizableContent(doc.mp_doc, ref impl.mp_impl));
+		// The native call writes its result into json.mp_impl through the ref. The next statements
+		// convert and destroy it in one step, so json is not used again.
+		pdftronprivate.trn.UString json = new pdftronprivate.trn.UString();
+		pdftron.Common.PDFNetException.REX(PDFNetPINVOKE.TRN_SanitizerGetSanitizableContent(doc.mp_doc, ref json.mp_impl));
 		// The native result goes through the JSON constructor. The returned options therefore
 		// describe the content found in this document rather than defaults.
-		SanitizeOptions ret = new SanitizeOptions(impl.ConvToManagedStrAndDestroy());
+		SanitizeOptions ret = new SanitizeOptions(json.ConvToManagedStrAndDestroy());
 		// Only doc.mp_doc reaches native code. KeepAlive holds doc reachable until that call has
 		// returned, so the collector cannot reclaim it mid-call.
 		System.GC.KeepAlive(doc);

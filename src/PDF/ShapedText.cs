@@ -63,9 +63,9 @@ public class ShapedText : IDisposable
 		{
 			// m_impl is cleared before the native destroy call. A repeated Destroy, Dispose or
 			// finalizer run then sees zero and skips the release.
-			IntPtr tmp_m__impl = m_impl;
+			IntPtr tmp = m_impl;
 			m_impl = IntPtr.Zero;
-			pdftron.Common.PDFNetException.REX(PDFNetPINVOKE.TRN_ShapedTextDestroy(tmp_m__impl));
+			pdftron.Common.PDFNetException.REX(PDFNetPINVOKE.TRN_ShapedTextDestroy(tmp));
 		}
 		// Keeps this reachable until m_impl has been read and released, so the finalizer cannot
 		// run during an explicit Destroy.
@@ -166,9 +166,9 @@ public class ShapedText : IDisposable
 	/// </returns>
 	public string GetText()
 	{
-		pdftronprivate.trn.UString impl = new pdftronprivate.trn.UString();
-		pdftron.Common.PDFNetException.REX(PDFNetPINVOKE.TRN_ShapedTextGetText(m_impl, ref impl.mp_impl));
-		string ret = impl.ConvToManagedStrAndDestroy();
+		pdftronprivate.trn.UString text = new pdftronprivate.trn.UString();
+		pdftron.Common.PDFNetException.REX(PDFNetPINVOKE.TRN_ShapedTextGetText(m_impl, ref text.mp_impl));
+		string ret = text.ConvToManagedStrAndDestroy();
 		GC.KeepAlive(this);
 		return ret;
 	}
