@@ -30,7 +30,7 @@ namespace pdftron.Office
 			// A null options object reaches the engine as a zero pointer, which is how the
 			// three-argument overload asks for default values. Otherwise only the raw mp_obj
 			// pointer crosses over, not the managed object.
-			NORTEZO_OptionBase opts = new NORTEZO_OptionBase((options != null) ? options.GetInternalObj().mp_obj : new System.IntPtr(0));
+			NORTEZO_OptionBase opts = new NORTEZO_OptionBase((options != null) ? options.GetInternalObj().mp_obj : IntPtr.Zero);
 			// If REX throws here, no DOCXCompareResult is created, so the caller has nothing to
 			// dispose.
 			PDFNetException.REX(PDFNetPINVOKE.NORTEZO_DOCXCompareCompare(UString.ConvertToUString(original_docx_path).mp_impl, UString.ConvertToUString(revised_docx_path).mp_impl, 
@@ -73,7 +73,7 @@ namespace pdftron.Office
 			Filter output_stream, DOCXCompareOptions options)
 		{
 			IntPtr __ret = IntPtr.Zero;
-			NORTEZO_OptionBase opts = new NORTEZO_OptionBase((options != null) ? options.GetInternalObj().mp_obj : new System.IntPtr(0));
+			NORTEZO_OptionBase opts = new NORTEZO_OptionBase((options != null) ? options.GetInternalObj().mp_obj : IntPtr.Zero);
 			PDFNetException.REX(PDFNetPINVOKE.NORTEZO_DOCXCompareCompareWithFilter(original_docx_stream.mp_imp, revised_docx_stream.mp_imp,
 				output_stream.mp_imp, opts, ref __ret));
 			// Each Filter is passed only as its raw mp_imp pointer, so all three filters and the

@@ -108,7 +108,7 @@ namespace pdftron.PDF
         }
         public FindReplaceOptions SetBatchSize(int value)
         {
-            PutNumber("BatchSize", (double)value);
+            PutNumber("BatchSize", value);
             return this;
         }
 

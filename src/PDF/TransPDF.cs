@@ -42,7 +42,7 @@ namespace pdftron.PDF
         }
         public TransPDFOptions SetBatchSize(int value)
         {
-            PutNumber("BatchSize", (double)value);
+            PutNumber("BatchSize", value);
             return this;
         }
 
